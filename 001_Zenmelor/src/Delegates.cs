@@ -1,0 +1,4 @@
+namespace Zenmelor.Devices
+{
+    delegate void DataEventHandler(object sender, Communication.DataEventArgs e);
+}

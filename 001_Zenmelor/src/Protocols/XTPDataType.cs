@@ -1,0 +1,4 @@
+namespace Zenmelor.Protocols.XTP
+{
+    public enum XTPDataType { DATA, ACK, KEEPALIVE, EVENT }
+}

@@ -1,0 +1,8 @@
+namespace Zenmelor.Data
+{
+    public enum Result
+    {
+        IO,
+        NIO
+    }
+}

@@ -1,0 +1,6 @@
+using Zenmelor.Data;
+
+namespace Zenmelor.Devices
+{
+    public delegate void DatasetEventHandler(object sender, DatasetEventArgs e);
+}

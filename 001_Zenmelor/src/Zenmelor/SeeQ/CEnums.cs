@@ -1,0 +1,19 @@
+namespace Zenmelor.SeeQ
+{
+    public enum ESensorType
+    {
+        TSENSOR,
+        COMBISENSOR
+    }
+
+    public enum EComponentType
+    {
+        HEATINGCOMPONENT
+    }
+
+    public enum EComponentFunction
+    {
+        SINK,
+        SOURCE
+    }
+}
