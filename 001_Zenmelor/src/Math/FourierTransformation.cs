@@ -14,7 +14,7 @@ namespace Zenmelor.Mathematics.FourierTransformation
             int N = input.Length;                       // number of points we have
             ComplexNumber[] output = new ComplexNumber[N];       // the output
 
-            double alpha = (-1) * 2 * Math.PI / N;      // precompute
+            double alpha = (-1) * 2 * System.Math.PI / N;      // precompute
 
             for (int i = 0; i < N; i++)                 // the sum iteration on j
             {
@@ -66,7 +66,7 @@ namespace Zenmelor.Mathematics.FourierTransformation
                 {
                     // es ist zwar ein algemeiner Vorfaktor -> lasse ich aber weg
                     // dieser wäre 1 / sqrt(2)
-                    ComplexNumber w = ComplexNumber.Convert_FromPolar(1, (-2 * Math.PI * i) / N);
+                    ComplexNumber w = ComplexNumber.Convert_FromPolar(1, (-2 * System.Math.PI * i) / N);
                     g1[i] *= w;        // der ungerade teil --> u
                 }
 

@@ -26,7 +26,13 @@ namespace Zenmelor.Utils {
             /// <summary>
             /// Logs all messages for debugging
             /// </summary>
-            Debug
+            Debug,
+            /// <summary>
+            /// Names of the normal information used by the programs
+            /// </summary>
+            INFO = Normal,
+            Info = Normal,
+            Support = Normal
         , }
         
         /// <summary>
@@ -101,6 +107,14 @@ namespace Zenmelor.Utils {
         /// </summary>
         public void Clear() {
             this.logMsgs = new List<Message>();
+        }
+        
+        /// <summary>
+        /// Adds a new message of normal log level to the log.
+        /// </summary>
+        /// <param name="msg">The message to be added.</param>
+        public void NewLogEntry(Message msg) {
+            NewLogEntry(msg, LogLevel.Normal);
         }
         
         /// <summary>

@@ -1,5 +1,4 @@
 using System;
-using System.Data;
 using System.Windows.Forms;
 using System.Net;
 
@@ -68,14 +67,14 @@ namespace Zenmelor.Utils.UserInterfaces
             }            
             cb_ConnectionType.SelectedIndexChanged += new EventHandler(cb_ConnectionType_SelectedIndexChanged);
 
-            cb_ConnectionType.SelectedItem = ConnectionType.SERIAL;
+            cb_ConnectionType.SelectedItem = ConnectionType.Serial;
         }
 
         public void Set_Serial()
         {
             try
             {
-                cb_ConnectionType.SelectedItem = ConnectionType.SERIAL;
+                cb_ConnectionType.SelectedItem = ConnectionType.Serial;
             }
             catch { }
         }
@@ -83,7 +82,7 @@ namespace Zenmelor.Utils.UserInterfaces
         {
             try
             {
-                cb_ConnectionType.SelectedItem = ConnectionType.SERIAL;
+                cb_ConnectionType.SelectedItem = ConnectionType.Serial;
                 if(conSerial != null) conSerial.SetPort(serialPort);
             }
             catch { }
@@ -93,7 +92,7 @@ namespace Zenmelor.Utils.UserInterfaces
         {
             try
             {
-                cb_ConnectionType.SelectedItem = ConnectionType.TCPIP_CLIENT;
+                cb_ConnectionType.SelectedItem = ConnectionType.TCPIP;
             }
             catch { }
         }
@@ -101,7 +100,7 @@ namespace Zenmelor.Utils.UserInterfaces
         {
             try
             {
-                cb_ConnectionType.SelectedItem = ConnectionType.TCPIP_CLIENT;
+                cb_ConnectionType.SelectedItem = ConnectionType.TCPIP;
                 if (conTCPIP != null)
                 {
                     conTCPIP.SetPort(port);
@@ -121,7 +120,7 @@ namespace Zenmelor.Utils.UserInterfaces
             ConnectionType selected = (ConnectionType)cb_ConnectionType.SelectedItem;
             switch (selected)
             {
-                case ConnectionType.TCPIP_CLIENT:                                                
+                case ConnectionType.TCPIP:                                                
                     conTCPIP = new Connection_TCPIPUI("", true, true,but_Connect_Visible);
                     sc_Connection.Panel2.Controls.Add(conTCPIP);                    
                     Connection = conTCPIP.Connection;
@@ -129,7 +128,7 @@ namespace Zenmelor.Utils.UserInterfaces
                     conTCPIP.SettingsChanged += new ConnectionSettingsEventHandler(connection_SettingsChanged);
                     if (ConnectionChanged != null) ConnectionChanged(this, Connection);
                     break;
-                case ConnectionType.SERIAL:
+                case ConnectionType.Serial:
                     conSerial = new Connection_SerialUI("",true, but_Connect_Visible);
                     sc_Connection.Panel2.Controls.Add(conSerial);
                     Connection = conSerial.Connection;

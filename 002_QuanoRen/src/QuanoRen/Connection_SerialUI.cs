@@ -1,5 +1,4 @@
 using System;
-using System.Data;
 using System.Windows.Forms;
 
 using Zenmelor.Communication;
@@ -49,7 +48,7 @@ namespace Zenmelor.Utils.UserInterfaces
         private void Initialize(string name, bool nameEnable, bool butConnectVisible)
         {
             but_Connect.Visible = butConnectVisible;                      
-            Connection = new Connection(ConnectionType.SERIAL);
+            Connection = new Connection(ConnectionType.Serial);
             Connection.StatusChanged += Connection_StatusChanged;
 
             tb_Connection_Name.Text = name;

@@ -179,7 +179,7 @@ namespace Zenmelor.QuanoRen.Data
                                             node.Name = i.ToString();
                                             node.Tag = new Config_Node_Tag(Config_Node_Tag.Config_Node_Type.Config_Argument, arg);
                                             String val;
-                                            if (arg.Info.Format.Type == Zenmelor.Utils.Configuration.ArgumentFormatType.Range)
+                                            if (arg.Info.Format.Type == Zenmelor.Utils.Configuration.ArgumentFormatType.List)
                                             {
                                                 int index = arg.Find_RangeItemIndex();
                                                 if (arg.Info.Range.Items.Count >= (index + 1))
@@ -292,7 +292,7 @@ namespace Zenmelor.QuanoRen.Data
                                 {
                                     opt.Nodes[i].ForeColor = Color.Red;
                                     String val = "";
-                                    if (arg.Info.Format.Type == Zenmelor.Utils.Configuration.ArgumentFormatType.Range)
+                                    if (arg.Info.Format.Type == Zenmelor.Utils.Configuration.ArgumentFormatType.List)
                                     {
                                         int index = arg.Find_RangeItemIndex();
                                         if (arg.Info.Range.Items.Count >= (index + 1))
@@ -507,7 +507,7 @@ namespace Zenmelor.QuanoRen.Data
             this.language = _language;
             switch (this.language)
             {
-                case Language.German:
+                case Language.Deutsch:
                     this.but_Save_Default.Text = "Speicher Standarddatei";
                     this.but_Save_Config.Text = "Speichern und schließen";
                     this.but_Previous_Config.Text = "Vorherige Konfiguration";

@@ -287,7 +287,8 @@ namespace Zenmelor.Utils.Configuration
 
                                 switch (arg.Info.Format.Type)
                                 {
-                                    case ArgumentFormatType.Normal:
+                                    case ArgumentFormatType.Precise_Number:
+                                    case ArgumentFormatType.Number:
                                     case ArgumentFormatType.Precise_Hex:
                                     case ArgumentFormatType.Hex:
                                         xParam.Add(new XElement("range", new XElement("min", argString.RangeMin),
@@ -341,7 +342,7 @@ namespace Zenmelor.Utils.Configuration
                                         break;
                                 }
                                 String format = Utils.GetDescription(arg.Info.Format.Type);
-                                if (arg.Info.Format.Type == ArgumentFormatType.Normal)
+                                if (arg.Info.Format.Type == ArgumentFormatType.Precise_Number)
                                     format += String.Format("{0}.{1}", arg.Info.Format.Digits, arg.Info.Format.Precision);
                                 else if (arg.Info.Format.Type == ArgumentFormatType.Precise_Hex)
                                     format += String.Format("{0}", arg.Info.Format.Digits);

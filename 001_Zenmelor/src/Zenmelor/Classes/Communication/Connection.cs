@@ -1,5 +1,4 @@
 using System;
-using System.Management;
 using System.Text.RegularExpressions;
 using System.IO.Ports;
 using System.Runtime;
@@ -7,11 +6,8 @@ using System.Windows.Forms;
 using System.Xml.Schema;
 using System.Net;
 using System.Net.NetworkInformation;
-using Zenmelor.IO;
 using Zenmelor.Utils;
 using Zenmelor.Devices;
-using Zenmelor.InOut.WiRing;
-using Zenmelor.IO.WiRing;
 
 namespace Zenmelor.Communication
 {

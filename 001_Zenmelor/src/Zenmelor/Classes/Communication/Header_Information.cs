@@ -1,5 +1,3 @@
-using System.Management;
-using Zenmelor.IO;
 using Zenmelor.Utils;
 
 namespace Zenmelor.Communication

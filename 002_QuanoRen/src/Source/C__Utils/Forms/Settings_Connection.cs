@@ -17,7 +17,7 @@ namespace Zenmelor.Utils.Forms
         public Settings_Connection(Connection_Settings settings)
         {
             InitializeComponent();
-            this.settings = new Connection_Settings();
+            this.settings = settings.Copy();
 
             cb_Receive_EOT.SelectedIndexChanged -= cb_Receive_EOT_SelectedIndexChanged;
             foreach (EOT_Chars c in Enum.GetValues(typeof(EOT_Chars)))

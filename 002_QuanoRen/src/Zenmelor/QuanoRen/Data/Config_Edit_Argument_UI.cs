@@ -50,7 +50,7 @@ namespace Zenmelor.QuanoRen.Data
                             var tb = new TextBox
                             {
                                 Name = "ValueCtrl",
-                                Text = ConfigOption.Convert_Object_ToString(Argument)
+                                Text = ConfigOption.Convert_Object_ToString(Argument, true)
                             };
                             tb.TextChanged += Tb_TextChanged;
                             valueCtrl = tb;
@@ -77,10 +77,10 @@ namespace Zenmelor.QuanoRen.Data
 
                     break;
 
-                case ArgumentFormatType.Bin:
-                case ArgumentFormatType.Dec:
+                case ArgumentFormatType.Precise_Hex:
+                case ArgumentFormatType.Number:
                 case ArgumentFormatType.Hex:
-                case ArgumentFormatType.Oct:
+                case ArgumentFormatType.Precise_Number:
                     var nud = new NumericUpDown { Name = "ValueCtrl" };
                     nud.DecimalPlaces = Argument.Info.Format.Precision;
 
@@ -102,7 +102,7 @@ namespace Zenmelor.QuanoRen.Data
                     }
 
                     if (Argument.Info.Format.Type == ArgumentFormatType.Hex ||
-                        Argument.Info.Format.Type == ArgumentFormatType.Bin)
+                        Argument.Info.Format.Type == ArgumentFormatType.Precise_Hex)
                         nud.Hexadecimal = true;
 
                     nud.ValueChanged += Nud_ValueChanged;
@@ -118,7 +118,7 @@ namespace Zenmelor.QuanoRen.Data
                     valueCtrl = btn;
                     break;
 
-                case ArgumentFormatType.Select:
+                case ArgumentFormatType.List:
                     var cb2 = new ComboBox { Name = "ValueCtrl" };
 
                     tb_Information.Text += "\r\n";
@@ -186,7 +186,7 @@ namespace Zenmelor.QuanoRen.Data
         {
             var cb = (ComboBox)sender;
 
-            Argument.Value = (bool)cb.SelectedValue;
+            Argument.Value = ((KeyValuePair<string, bool>)cb.SelectedItem).Value;
 
             Option.ArgumentsChanged = true;
 
@@ -204,7 +204,7 @@ namespace Zenmelor.QuanoRen.Data
             if (dr == DialogResult.Yes || dr == DialogResult.OK)
             {
                 ((Button)sender).BackColor = cd.Color;
-                Argument.Value = cd.Color;
+                Argument.Value = cd.Color.ToArgb();
 
                 Option.ArgumentsChanged = true;
 
@@ -221,7 +221,7 @@ namespace Zenmelor.QuanoRen.Data
                     switch (Argument.ValueType)
                     {
                         default:
-                            ((TextBox)valueCtrl).Text = ConfigOption.Convert_Object_ToString(Argument, Argument.Info.Default_Value);
+                            ((TextBox)valueCtrl).Text = ConfigOption.Convert_Object_ToString(Argument, Argument.Info.Default_Value, true);
                             break;
 
                         case "System.Boolean":
@@ -233,10 +233,10 @@ namespace Zenmelor.QuanoRen.Data
                     }
                     break;
 
-                case ArgumentFormatType.Bin:
-                case ArgumentFormatType.Dec:
+                case ArgumentFormatType.Precise_Hex:
+                case ArgumentFormatType.Number:
                 case ArgumentFormatType.Hex:
-                case ArgumentFormatType.Oct:
+                case ArgumentFormatType.Precise_Number:
                     switch (Argument.ValueType)
                     {
                         case "System.Decimal":
@@ -254,7 +254,7 @@ namespace Zenmelor.QuanoRen.Data
                     ((Button)valueCtrl).BackColor = Color.FromArgb((int)Argument.Info.Default_Value);
                     break;
 
-                case ArgumentFormatType.Select:
+                case ArgumentFormatType.List:
                     Argument.Value = Argument.Info.Default_Value;
                     ((ComboBox)valueCtrl).SelectedIndex = Argument.Find_RangeItemIndex();
                     break;

@@ -1,7 +1,7 @@
 namespace Microsoft.Office.Interop.Excel
 {
     [System.Runtime.InteropServices.ComImport()]
-    [System.Runtime.CompilerServices.TypeIdentifier()]
+    [System.Runtime.InteropServices.TypeIdentifier()]
     [System.Runtime.InteropServices.Guid("0002084D-0000-0000-C000-000000000046")]
     [System.Runtime.InteropServices.InterfaceType(((short)(2)))]
     public interface Font

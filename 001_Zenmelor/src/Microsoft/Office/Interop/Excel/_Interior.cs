@@ -4,7 +4,7 @@ namespace Microsoft.Office.Interop.Excel
     [System.Runtime.InteropServices.GuidAttribute("00020870-0000-0000-C000-000000000046")]
     [System.Runtime.InteropServices.ComImportAttribute()]
     [System.Runtime.InteropServices.InterfaceTypeAttribute(System.Runtime.InteropServices.ComInterfaceType.InterfaceIsIDispatch)]
-    [System.Runtime.CompilerServices.TypeIdentifierAttribute]
+    [System.Runtime.InteropServices.TypeIdentifierAttribute]
 
     public interface Interior
     {

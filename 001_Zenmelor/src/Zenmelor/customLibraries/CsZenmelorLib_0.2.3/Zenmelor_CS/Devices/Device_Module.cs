@@ -4,7 +4,6 @@ using System.Collections;
 
 using System.ComponentModel.DataAnnotations;
 
-using Zenmelor.Discovery;
 using Zenmelor.Utils;
 
 namespace Zenmelor.Devices
