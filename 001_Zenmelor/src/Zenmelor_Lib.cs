@@ -69,6 +69,23 @@ namespace Zenmelor
 		}
 
 		/// <summary>
+		/// Construct a message with status and no text.
+		/// </summary>
+		/// <param name="status">Status of message.</param>
+		public Message(Status status) : this(status, "", Error.None)
+		{
+		}
+
+		/// <summary>
+		/// Construct a message with status and a string.
+		/// </summary>
+		/// <param name="status">Status of message.</param>
+		/// <param name="text">String of message.</param>
+		public Message(Status status, string text) : this(status, text, Error.None)
+		{
+		}
+
+		/// <summary>
 		/// Construct a message with status, error and bytes of message.
 		/// </summary>
 		/// <param name="status">Status of message.</param>

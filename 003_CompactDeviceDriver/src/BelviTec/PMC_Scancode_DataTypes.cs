@@ -20,6 +20,18 @@ namespace Zenmelor.Devices.USB_PMC.Components
     }
 
 
+    // TYPES OF BUFFER PACKETS (FIRST BYTE OF A KEY CODE PAIR):
+    public enum PMC_Buffer_Type
+    {
+        Standard            = 0x00,
+        Utility             = 0xfe,
+        Start_SequenceMult  = 0xfd,
+        End_SequenceMult    = 0xfc,
+        Start_SequenceCtrl  = 0xfb,
+        End_SequenceCtrl    = 0xfa
+    }
+
+
     // TYPES OF 'MODIFIER'-CODES (COMPONENTS):
     public enum PMC_Modifier_Code
     {

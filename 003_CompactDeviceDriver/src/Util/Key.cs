@@ -1,4 +1,3 @@
-using Zenmelor.Resource;
 
 using System;
 using System.Collections.Generic;

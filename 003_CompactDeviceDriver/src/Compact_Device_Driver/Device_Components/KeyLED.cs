@@ -1,10 +1,6 @@
 using System;
 using System.ComponentModel.DataAnnotations;
 using System.Runtime;
-using Zenmelor.Diagnostics;
-using Zenmelor.Diagnostics.ToConsole;
-using Zenmelor.Diagnostics.ToFile;
-using Zenmelor.Diagnostics.ToWindowElements;
 
 
 namespace Zenmelor.Devices.USB_PMC.Components

@@ -108,7 +108,7 @@ namespace Zenmelor.Devices
 				}
 				Ports = Port_Scheme.Basic;
 				Initialize_Settings(Zenmelor.Devices.USB_PMC.Resources.XML.Devices_USB_PMC.ResourceManager.GetResourceSet(System.Globalization.CultureInfo.CurrentCulture, true, true));
-				Login_Level = Zenmelor.Login_Level.Expert;
+				Login_Level = Login_Level.Developer;
 				Login_Password = "123";
 				Hardware_SN = "00 00 00 00 00 00 00 00";
 				SerialNumber = "FS000000";
@@ -150,7 +150,7 @@ namespace Zenmelor.Devices
 				Message message = new Message(Status.Busy);
 
 				Init_Complete = false;
-				Active_Profile = Profile.Active;
+				Active_Profile = Profile.Default;
 				if (HIDdevice == null) {
 					Interface = Connection_Interface.USB_CDC;
 
@@ -348,11 +348,11 @@ namespace Zenmelor.Devices
 								bool cmdDialogMode = Use_Command_Dialog;
 								Use_Command_Dialog = false;
 								update_Connection.Settings.StarException = true;
-								Baudrates old_Baudrate = Baudrates.BR38400;
+								Baudrates old_Baudrate = Baudrates.Baud_38400;
 								switch (update_Connection.Type) {
 									case ConnectionType.Serial:
 										old_Baudrate = update_Connection.Get_Serial_Baudrate();
-										update_Connection.Change_Serial_Baudrate(Baudrates.BR115200);
+										update_Connection.Change_Serial_Baudrate(Baudrates.Baud_115200);
 										break;
 								}
 								int linecount = 0;
@@ -420,7 +420,7 @@ namespace Zenmelor.Devices
 							updateProgress = -1;
 						}
 						Update = new UpdateProgress((UpdateProgress.UpdateInfoType)Convert.ToInt32(match.Groups[1].Value, 16), Convert.ToInt32(match.Groups[2].Value), new Firmware(match.Groups[3].Value), updateProgress);
-						Trigger_StatusChanged(this, new DeviceStatusEventArgs(SerialNumber, Zenmelor.DeviceEvent.Update_Progress, info,
+						Trigger_StatusChanged(this, new DeviceStatusEventArgs(SerialNumber, DeviceEvent.Update_Info, info,
 						                                                      Error.None, new Object[] { Update }));
 					} catch {
 						UpdateProgress updateProgress = new UpdateProgress(UpdateProgress.UpdateInfoType.NONE, 0, new Firmware(""), -1);
@@ -877,7 +877,7 @@ namespace Zenmelor.Devices
 				}
 				return ret;
 			}
-			internal override Zenmelor.Utils.Configuration.ConfigOption Get_Config(string category, string option, Zenmelor.Profile profile)
+			internal override Zenmelor.Utils.Configuration.ConfigOption Get_Config(string category, string option, Profile profile)
 			{
 				switch (Interface) {
 					case Connection_Interface.USB_Feature:
@@ -996,8 +996,8 @@ namespace Zenmelor.Devices
 				switch (Interface) {
 					case Connection_Interface.USB_Feature:
 						foreach (int prof in Configuration.Profile_Configurations.Keys) {
-							foreach (Configuration.ConfigCategory category in Configuration.Profile_Configurations[prof].Categories.Values) {
-								foreach (Configuration.ConfigOption option in category.Options.Values) {
+							foreach (Zenmelor.Utils.Configuration.ConfigCategory category in Configuration.Profile_Configurations[prof].Categories.Values) {
+								foreach (Zenmelor.Utils.Configuration.ConfigOption option in category.Options.Values) {
 									Get_Config(category.Name, option.Name, Active_Profile);
 								}
 							}
@@ -1031,7 +1031,7 @@ namespace Zenmelor.Devices
 				Thread.Sleep(1000);
 				return message;
 			}
-			internal override Message Set_Config(Configuration.ConfigSet cfgset, Zenmelor.Profile profile)
+			internal override Message Set_Config(Zenmelor.Utils.Configuration.ConfigSet cfgset, Profile profile)
 			{
 				Message ret_Message = new Message(Status.Complete, "", Error.None);
 
@@ -1040,8 +1040,8 @@ namespace Zenmelor.Devices
 					ret_Message = Change_Active_Profile(profile, false);
 				}
 
-				foreach (Configuration.ConfigCategory category in cfgset.Categories.Values) {
-					foreach (Configuration.ConfigOption option in category.Options.Values) {
+				foreach (Zenmelor.Utils.Configuration.ConfigCategory category in cfgset.Categories.Values) {
+					foreach (Zenmelor.Utils.Configuration.ConfigOption option in category.Options.Values) {
 						Message done_Write = Set_Config(category.Name, option, profile);
 						if (done_Write.Status != Status.Complete) {
 							ret_Message = new Message(Status.Busy, done_Write.Text, Error.Write_Failed);
@@ -1060,7 +1060,7 @@ namespace Zenmelor.Devices
 				}
 
 			}
-			internal override Message Set_Config(string category, Configuration.ConfigOption item, Zenmelor.Profile profile)
+			internal override Message Set_Config(string category, Zenmelor.Utils.Configuration.ConfigOption item, Profile profile)
 			{
 				Message message = new Message(Status.Busy);
 				switch (Interface) {
@@ -1580,7 +1580,7 @@ namespace Zenmelor.Devices
 				if (ReadFeatureData(command, out ret) && ret[1] == command[1]) {
 					command[2] = keyNb;
 					switch (key.Type) {
-						case Key.Key_Type.Key_Empty:
+						case Key.Key_Type.Empty:
 							command[3] = 0x00;
 							command[4] = 0x00;
 							command[1] = (byte)HID_Feature_Commands.HID_FEATURE_CMD_SET_KEYPAD_CFG_KEYDOWN;
@@ -1590,12 +1590,7 @@ namespace Zenmelor.Devices
 							command[1] = (byte)HID_Feature_Commands.HID_FEATURE_CMD_SET_KEYPAD_CFG_KEYUP;
 							ReadFeatureData(command, out ret);
 							break;
-						case Key.Key_Type.Key_Cursor_Full:
-						case Key.Key_Type.Key_Cursor_Up:
-						case Key.Key_Type.Key_Cursor_Down:
-						case Key.Key_Type.Key_Cursor_Left:
-						case Key.Key_Type.Key_Cursor_Right:
-						case Key.Key_Type.Key_Function:
+						default:
 							write = true;
 
 							command[1] = (byte)HID_Feature_Commands.HID_FEATURE_CMD_SET_KEYPAD_CFG_KEYDOWN;
