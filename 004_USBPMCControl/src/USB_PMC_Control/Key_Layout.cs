@@ -182,7 +182,7 @@ namespace Zenmelor.USB_PMC_Control
         {
             Bitmap b = new Bitmap(1, 1);
 
-            if (_type == KeyLED.KeyLED_Type.Off)
+            if (_type == KeyLED.KeyLED_Type.KEYBOARD_LED_TYPE_NONE)
             {
                 b = Button_Images.Lightbulb_Off_24x;
             }

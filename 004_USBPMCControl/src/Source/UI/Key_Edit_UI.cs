@@ -118,22 +118,22 @@ namespace Zenmelor.USB_PMC_Control.UI
                 Button but = new Button();
                 switch (val)
                 {
-                    case PMC_Utility_Code.Layout_Change_0:
+                    case PMC_Utility_Code.USB_KEYCODE_UT0:
                         but = Create_Button($"but_UtilityKey{val.GetTypeCode()}", "0", val);
                         break;
-                    case PMC_Utility_Code.Layout_Change_1:
+                    case PMC_Utility_Code.USB_KEYCODE_UT1:
                         but = Create_Button($"but_UtilityKey{val.GetTypeCode()}", "1", val);
                         break;
-                    case PMC_Utility_Code.Layout_Change_2:
+                    case PMC_Utility_Code.USB_KEYCODE_UT2:
                         but = Create_Button($"but_UtilityKey{val.GetTypeCode()}", "2", val);
                         break;
-                    case PMC_Utility_Code.Layout_Change_0_Lock:
+                    case PMC_Utility_Code.USB_KEYCODE_UT4:
                         but = Create_Button($"but_UtilityKey{val.GetTypeCode()}", "0↨", val);
                         break;
-                    case PMC_Utility_Code.Layout_Change_1_Lock:
+                    case PMC_Utility_Code.USB_KEYCODE_UT5:
                         but = Create_Button($"but_UtilityKey{val.GetTypeCode()}", "1↨", val);
                         break;
-                    case PMC_Utility_Code.Layout_Change_2_Lock:
+                    case PMC_Utility_Code.USB_KEYCODE_UT6:
                         but = Create_Button($"but_UtilityKey{val.GetTypeCode()}", "2↨", val);
                         break;
                 }
@@ -159,24 +159,24 @@ namespace Zenmelor.USB_PMC_Control.UI
                     Button but;
                     switch (val)
                     {
-                        case PMC_Modifier_Code.Alt_Left:
+                        case PMC_Modifier_Code.USB_KEYCODE_LEFTALT:
                             but = Create_Button($"but_ModifierKey{(int)val}", "alt", val);
                             break;
-                        case PMC_Modifier_Code.Alt_Right: // AltGr
+                        case PMC_Modifier_Code.USB_KEYCODE_RIGHTALT: // AltGr
                             but = Create_Button($"but_ModifierKey{(int)val}", "alt gr", val);
                             break;
-                        case PMC_Modifier_Code.Control_Left:
+                        case PMC_Modifier_Code.USB_KEYCODE_LEFTCTRL:
                             but = Create_Button($"but_ModifierKey{(int)val}", "ctrl Left", val);
                             break;
-                        case PMC_Modifier_Code.Control_Right:
+                        case PMC_Modifier_Code.USB_KEYCODE_RIGHTCTRL:
                             but = Create_Button($"but_ModifierKey{(int)val}", "ctrl Right", val);
                             break;
-                        case PMC_Modifier_Code.Shift_Left:
-                        case PMC_Modifier_Code.Gui_Left:    // "Windows key"
+                        case PMC_Modifier_Code.USB_KEYCODE_LEFTSHIFT:
+                        case PMC_Modifier_Code.USB_KEYCODE_LEFTGUI:    // "Windows key"
                             but = Create_Button($"but_ModifierKey{(int)val}", "Left", val);
                             break;
-                        case PMC_Modifier_Code.Shift_Right:
-                        case PMC_Modifier_Code.Gui_Right:    // "Windows key"
+                        case PMC_Modifier_Code.USB_KEYCODE_RIGHTSHIFT:
+                        case PMC_Modifier_Code.USB_KEYCODE_RIGHTGUI:    // "Windows key"
                             but = Create_Button($"but_ModifierKey{(int)val}", "Right", val);
                             break;
                         default:
@@ -253,10 +253,10 @@ namespace Zenmelor.USB_PMC_Control.UI
             but.Font = new System.Drawing.Font("Arial", 10, FontStyle.Regular);
             but.BackColor = Color.Transparent;
 
-            if (enu.Equals(PMC_Modifier_Code.Alt_Left)
-                || enu.Equals(PMC_Modifier_Code.Alt_Right)
-                || enu.Equals(PMC_Modifier_Code.Control_Right)
-                || enu.Equals(PMC_Modifier_Code.Control_Left))
+            if (enu.Equals(PMC_Modifier_Code.USB_KEYCODE_LEFTALT)
+                || enu.Equals(PMC_Modifier_Code.USB_KEYCODE_RIGHTALT)
+                || enu.Equals(PMC_Modifier_Code.USB_KEYCODE_RIGHTCTRL)
+                || enu.Equals(PMC_Modifier_Code.USB_KEYCODE_LEFTCTRL))
             {
                 but.Image = null;
             }
@@ -293,7 +293,7 @@ namespace Zenmelor.USB_PMC_Control.UI
 
         private void but_UtilityKey_Click(object sender, EventArgs e)
         {
-            if (KeyConfig.Text != "" && KeyConfig.Type != Key_Type.Utility_Code)
+            if (KeyConfig.Text != "" && KeyConfig.Type != Key_Type.Utility)
             {
                 DialogResult res = System.Windows.Forms.MessageBox.Show("This operation will remove the existing key configuration! Continue?",
                                                                        "Warning", MessageBoxButtons.YesNo, MessageBoxIcon.Warning);
@@ -302,7 +302,7 @@ namespace Zenmelor.USB_PMC_Control.UI
                 KeyConfig.Text = "";
             }
 
-            KeyConfig.Type = Key_Type.Utility_Code;
+            KeyConfig.Type = Key_Type.Utility;
 
             KeyConfig.Text = $"{{{((keyButtonTag)((Button)sender).Tag).enu}}}";
 
@@ -312,7 +312,7 @@ namespace Zenmelor.USB_PMC_Control.UI
 
         private void but_ModifierKey_Click(object sender, EventArgs e)
         {
-            if (KeyConfig.Text != "" && KeyConfig.Type != Key_Type.Key_Code)
+            if (KeyConfig.Text != "" && KeyConfig.Type != Key_Type.Text)
             {
                 DialogResult res = System.Windows.Forms.MessageBox.Show("This operation will remove the existing key configuration! Continue?",
                                                                                       "Warning", MessageBoxButtons.YesNo, MessageBoxIcon.Warning);
@@ -321,7 +321,7 @@ namespace Zenmelor.USB_PMC_Control.UI
                 KeyConfig.Text = "";
             }
 
-            KeyConfig.Type = Key_Type.Key_Code;
+            KeyConfig.Type = Key_Type.Text;
 
             if ((((Button)sender).BackColor == Color.Red))
                 ((Button)sender).BackColor = System.Windows.Forms.Control.DefaultBackColor;
@@ -370,7 +370,7 @@ namespace Zenmelor.USB_PMC_Control.UI
 
         private void but_SpecialKey_Click(object sender, EventArgs e)
         {
-            if (KeyConfig.Text != "" && KeyConfig.Type != Key_Type.Key_Code)
+            if (KeyConfig.Text != "" && KeyConfig.Type != Key_Type.Text)
             {
                 DialogResult res = System.Windows.Forms.MessageBox.Show("This operation will remove the existing key configuration! Continue?",
                                        "Warning", MessageBoxButtons.YesNo, MessageBoxIcon.Warning);
@@ -379,7 +379,7 @@ namespace Zenmelor.USB_PMC_Control.UI
                 KeyConfig.Text = "";
             }
 
-            KeyConfig.Type = Key_Type.Key_Code;
+            KeyConfig.Type = Key_Type.Text;
 
             KeyConfig.Text += $"{{{((keyButtonTag)((Button)sender).Tag).enu}}}";
 
@@ -389,7 +389,7 @@ namespace Zenmelor.USB_PMC_Control.UI
 
         private void but_MultimediaKey_Click(object sender, EventArgs e)
         {
-            if (KeyConfig.Text != "" && KeyConfig.Type != Key_Type.Multimedia_Code)
+            if (KeyConfig.Text != "" && KeyConfig.Type != Key_Type.MultimediaSequence)
             {
                 DialogResult res = System.Windows.Forms.MessageBox.Show("This operation will remove the existing key configuration! Continue?",
                                        "Warning", MessageBoxButtons.YesNo, MessageBoxIcon.Warning);
@@ -398,7 +398,7 @@ namespace Zenmelor.USB_PMC_Control.UI
                 KeyConfig.Text = "";
             }
 
-            KeyConfig.Type = Key_Type.Multimedia_Code;
+            KeyConfig.Type = Key_Type.MultimediaSequence;
 
             KeyConfig.Text += $"{{{((keyButtonTag)((Button)sender).Tag).enu}}}";
 
@@ -408,7 +408,7 @@ namespace Zenmelor.USB_PMC_Control.UI
 
         private void but_SystemCtrlKey_Click(object sender, EventArgs e)
         {
-            if (KeyConfig.Text != "" && KeyConfig.Type != Key_Type.System_Ctrl_Code)
+            if (KeyConfig.Text != "" && KeyConfig.Type != Key_Type.SystemCtrlSequence)
             {
                 DialogResult res = System.Windows.Forms.MessageBox.Show("This operation will remove the existing key configuration! Continue?",
                                        "Warning", MessageBoxButtons.YesNo, MessageBoxIcon.Warning);
@@ -417,7 +417,7 @@ namespace Zenmelor.USB_PMC_Control.UI
                 KeyConfig.Text = "";
             }
 
-            KeyConfig.Type = Key_Type.System_Ctrl_Code;
+            KeyConfig.Type = Key_Type.SystemCtrlSequence;
 
             KeyConfig.Text += $"{{{((keyButtonTag)((Button)sender).Tag).enu}}}";
 
@@ -438,10 +438,10 @@ namespace Zenmelor.USB_PMC_Control.UI
 
             if (Convert_To_USB_Scancode(e.KeyCode, out _))
             {
-                if (KeyConfig.Text != "" && KeyConfig.Type != Key_Type.Key_Code)
+                if (KeyConfig.Text != "" && KeyConfig.Type != Key_Type.Text)
                     KeyConfig.Text = "";
 
-                KeyConfig.Type = Key_Type.Key_Code;
+                KeyConfig.Type = Key_Type.Text;
 
                 KeyConfig.Text += $"{{KEYCODE_{e.KeyCode}}}";
 
@@ -453,11 +453,11 @@ namespace Zenmelor.USB_PMC_Control.UI
                 e.Handled = true;
                 UpdateText();
             }
-            else if (Convert_ModifierKey_To_PMC_ModifierCode(e, ref pmcModifierCode))
+            else if (Convert_ModifierKey_To_PMC_ModifierCode(e, out pmcModifierCode))
             {
                 if (KeyConfig.Text == "")
                 {
-                    KeyConfig.Type = Key_Type.Single_Modifier_Code;
+                    KeyConfig.Type = Key_Type.Modifier;
 
                     KeyConfig.Text = $"{{{pmcModifierCode}}}";
                     e.Handled = true;
@@ -497,7 +497,7 @@ namespace Zenmelor.USB_PMC_Control.UI
             l_Text_Record.BackColor = Color.Green;
             KeyConfig.Text = "";
 
-            KeyConfig.Type = Key_Type.Not_Set;
+            KeyConfig.Type = Key_Type.Empty;
 
             keyModified = true;
 
@@ -506,7 +506,7 @@ namespace Zenmelor.USB_PMC_Control.UI
 
         private void tb_Text_KeyPress(object sender, KeyPressEventArgs e)
         {
-            if (KeyConfig.Text != "" && KeyConfig.Type != Key_Type.Key_Code)
+            if (KeyConfig.Text != "" && KeyConfig.Type != Key_Type.Text)
             {
                 DialogResult res = System.Windows.Forms.MessageBox.Show("This operation will remove the existing key configuration! Continue?",
                                                                       "Warning", MessageBoxButtons.YesNo, MessageBoxIcon.Warning);
@@ -515,7 +515,7 @@ namespace Zenmelor.USB_PMC_Control.UI
                 KeyConfig.Text = "";
             }
 
-            KeyConfig.Type = Key_Type.Key_Code;
+            KeyConfig.Type = Key_Type.Text;
 
             if (KeyConfig.Text == "")
             {
@@ -571,7 +571,7 @@ namespace Zenmelor.USB_PMC_Control.UI
 
         private void but_FromClipboard_Click(object sender, EventArgs e)
         {
-            if (KeyConfig.Text != "" && KeyConfig.Type != Key_Type.Key_Code)
+            if (KeyConfig.Text != "" && KeyConfig.Type != Key_Type.Text)
             {
                 DialogResult res = System.Windows.Forms.MessageBox.Show("This operation will remove the existing key configuration! Continue?",
                                                        "Warning", MessageBoxButtons.YesNo, MessageBoxIcon.Warning);
@@ -580,7 +580,7 @@ namespace Zenmelor.USB_PMC_Control.UI
                 KeyConfig.Text = "";
             }
 
-            KeyConfig.Type = Key_Type.Key_Code;
+            KeyConfig.Type = Key_Type.Text;
 
             try
             {

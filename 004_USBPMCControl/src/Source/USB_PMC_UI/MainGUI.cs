@@ -11,7 +11,6 @@ using Zenmelor.Utils.Forms;
 using System.IO.Ports;
 using System.IO;
 using Zenmelor.Utils.Configuration;
-using Zenmelor.USB_PMC_Control.Devices;
 using System.Text.RegularExpressions;
 using System.Threading;
 using System.Threading.Tasks;
@@ -255,13 +254,13 @@ namespace Zenmelor.USB_PMC_Control
                                         deviceFound = true;
 
                                         Serial_Connection_Info info = new Serial_Connection_Info();
-                                        info.Baud_Rate = Baudrates.BR38400;
+                                        info.Baud_Rate = Baudrates.Baud_38400;
                                         info.DataBits = 8;
                                         info.Parity = Parity.None;
                                         info.Port = deviceCOMPort;
                                         info.StopBits = StopBits.One;
 
-                                        con = new Connection(ConnectionType.SerialPort);
+                                        con = new Connection(ConnectionType.Serial);
                                         con.Settings.Receive_EOT = EOT_Chars.CR_LF;
                                         con.Settings.Send_EOT = EOT_Chars.CR;
                                         con.DataReceived += Con_DataReceived;
@@ -584,7 +583,7 @@ namespace Zenmelor.USB_PMC_Control
                 if (cfg.Valid)
                 {
                     // Check device for error...
-                    int error = (int)cfg.Get_ConfigOption_Value(USB_PMC.Get_Config_Name(USB_PMC.Config_Category.ERROR), USB_PMC.Get_Config_Name(USB_PMC.Config_Option.ERROR_CODE), 0, 1);
+                    int error = (int)cfg.Get_ConfigOption_Value(USB_PMC.Get_Config_Name(USB_PMC.Config_Category.General), USB_PMC.Get_Config_Name(USB_PMC.Config_Option.Error), 0, 1);
 
                     if(error > 0)
                     {
@@ -603,11 +602,11 @@ namespace Zenmelor.USB_PMC_Control
                         if (MessageBox.Show(String.Format("Errors active!!! Code: {0:x2}\n {1:}\n\n Acknowledge? (Requires saving the configuration!)", error, errorString), "WARNING", MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
                         {
                             // Clear all errors
-                            cfg.Set_ConfigOption_Value(USB_PMC.Get_Config_Name(USB_PMC.Config_Category.ERROR), USB_PMC.Get_Config_Name(USB_PMC.Config_Option.ERROR_CODE), 0, 0);
+                            cfg.Set_ConfigOption_Value(USB_PMC.Get_Config_Name(USB_PMC.Config_Category.General), USB_PMC.Get_Config_Name(USB_PMC.Config_Option.Error), 0, 0);
                         }
                     }
 
-                    Settings dialog = new Settings(cfg, Zenmelor.Utils.Configuration.Access_Level.ADVANCED, Language.ENGLISH, Settings.CONFIG_CONTROL_CLOSE | Settings.CONFIG_CONTROL_DEFAULT | Settings.CONFIG_CONTROL_SAVE);
+                    Settings dialog = new Settings(cfg, Zenmelor.Utils.Configuration.Access_Level.Service, Language.English, Settings.CONFIG_CONTROL_CLOSE | Settings.CONFIG_CONTROL_DEFAULT | Settings.CONFIG_CONTROL_SAVE);
 
                     // Edit config
                     if (dialog.ShowDialog() == DialogResult.OK)

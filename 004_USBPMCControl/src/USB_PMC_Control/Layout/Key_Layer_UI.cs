@@ -305,7 +305,7 @@ namespace Zenmelor.USB_PMC_Control.UI
                     {
                         if (((Key_UI)c).keyNb == key)
                         {
-                            if (key_Config.Type == Key.Key_Type.Analog)
+                            if (key_Config.Type == Key.Key_Type.Text)
                             {
                                 if(key_Config.Text.Length > 0)
                                 {
@@ -313,7 +313,7 @@ namespace Zenmelor.USB_PMC_Control.UI
                                 }
                                 else
                                 {
-                                    key_Config.Type = Key.Key_Type.Standard;
+                                    key_Config.Type = Key.Key_Type.Empty;
                                 }
                             }
                             else

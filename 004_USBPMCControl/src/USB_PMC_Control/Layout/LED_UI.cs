@@ -98,14 +98,14 @@ namespace Zenmelor.USB_PMC_Control.UI
                 if (led.KeyID != ActiveKeyID && ActiveKeyID < 144)
                 {
                     led.KeyID = ActiveKeyID;
-                    led.Type = KeyLED.KeyLED_Type.Key_Pressed;
+                    led.Type = KeyLED.KeyLED_Type.KEYBOARD_LED_TYPE_USERKEY;
                 }
                 else
                 {
                     led.Type++;
-                    if (led.Type > KeyLED.KeyLED_Type.Key_Pressed)
+                    if (led.Type > KeyLED.KeyLED_Type.KEYBOARD_LED_TYPE_USERKEY)
                     {
-                        led.Type = KeyLED.KeyLED_Type.Row;
+                        led.Type = KeyLED.KeyLED_Type.KEYBOARD_LED_TYPE_NONE;
                     }
                 }
 
@@ -145,43 +145,43 @@ namespace Zenmelor.USB_PMC_Control.UI
 
                 switch (led.Type)
                 {
-                    case KeyLED.KeyLED_Type.Row:
+                    case KeyLED.KeyLED_Type.KEYBOARD_LED_TYPE_NONE:
                         show = String.Format("Row {0}", ID + 1);
                         break;
 
-                    case KeyLED.KeyLED_Type.Layer_0_OK:
+                    case KeyLED.KeyLED_Type.KEYBOARD_LED_TYPE_TABLE0:
                         show = "Layer 0";
                         break;
 
-                    case KeyLED.KeyLED_Type.Layer_1_OK:
+                    case KeyLED.KeyLED_Type.KEYBOARD_LED_TYPE_TABLE1:
                         show = "Layer 1";
                         break;
 
-                    case KeyLED.KeyLED_Type.Layer_2_OK:
+                    case KeyLED.KeyLED_Type.KEYBOARD_LED_TYPE_TABLE2:
                         show = "Layer 2";
                         break;
 
-                    case KeyLED.KeyLED_Type.Info:
+                    case KeyLED.KeyLED_Type.KEYBOARD_LED_TYPE_ERROR:
                         show = "Info";
                         break;
 
-                    case KeyLED.KeyLED_Type.Device_Ready:
+                    case KeyLED.KeyLED_Type.KEYBOARD_LED_TYPE_STATUS:
                         show = "Status";
                         break;
 
-                    case KeyLED.KeyLED_Type.Keypad_Activated:
+                    case KeyLED.KeyLED_Type.KEYBOARD_LED_TYPE_NUMLOCK:
                         show = "num";
                         break;
 
-                    case KeyLED.KeyLED_Type.CapsLock_On:
+                    case KeyLED.KeyLED_Type.KEYBOARD_LED_TYPE_CAPSLOCK:
                         show = "caps";
                         break;
 
-                    case KeyLED.KeyLED_Type.ScrollLock_on:
+                    case KeyLED.KeyLED_Type.KEYBOARD_LED_TYPE_SCROLLLOCK:
                         show = "scroll";
                         break;
 
-                    case KeyLED.KeyLED_Type.Key_Pressed:
+                    case KeyLED.KeyLED_Type.KEYBOARD_LED_TYPE_USERKEY:
                         show = string.Format("Row {0}\nCol {1}", led.KeyID % 12 + 1, led.KeyID / 12 + 1);
                         textInfo += string.Format("Row {0} column {1} ", led.KeyID % 12 + 1, led.KeyID / 12 + 1);
                         break;
@@ -221,7 +221,7 @@ namespace Zenmelor.USB_PMC_Control.UI
         {
             but.Image = Key_Layout.Get_LEDButton_Image(led.Type);
             but.Font = new Font("Arial", 7F);
-            if (led.Type != KeyLED.KeyLED_Type.Row)
+            if (led.Type != KeyLED.KeyLED_Type.KEYBOARD_LED_TYPE_NONE)
             {
                 but.ImageAlign = ContentAlignment.BottomCenter;
                 but.TextImageRelation = TextImageRelation.TextAboveImage;

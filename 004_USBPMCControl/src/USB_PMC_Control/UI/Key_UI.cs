@@ -1,5 +1,4 @@
 using Zenmelor.Devices.USB_PMC.Components;
-using Zenmelor.Forms;
 using Zenmelor.USB_PMC_Control.Properties;
 using Zenmelor.Utils;
 using System;
@@ -63,12 +62,12 @@ namespace Zenmelor.USB_PMC_Control.UI
             {
                 switch (key.Type)
                 {
-                    case Key.Key_Type.MACRO: Set_Backcolor(Color.Gold); break;
-                    case Key.Key_Type.KEYBOARD:
-                    case Key.Key_Type.KEYPAD:
-                    case Key.Key_Type.SYSTEM: Set_Backcolor(Color.Orange); break;
-                    case Key.Key_Type.MODIFIER: Set_Backcolor(Color.Green); break;
-                    case Key.Key_Type.UTILITY: Set_Backcolor(Color.LightBlue); break;
+                    case Key.Key_Type.TextSequence: Set_Backcolor(Color.Gold); break;
+                    case Key.Key_Type.Text:
+                    case Key.Key_Type.MultimediaSequence:
+                    case Key.Key_Type.SystemCtrlSequence: Set_Backcolor(Color.Orange); break;
+                    case Key.Key_Type.Modifier: Set_Backcolor(Color.Green); break;
+                    case Key.Key_Type.Utility: Set_Backcolor(Color.LightBlue); break;
                     default: Set_Backcolor(Control.DefaultBackColor); break;
                 }
             }
@@ -120,7 +119,7 @@ namespace Zenmelor.USB_PMC_Control.UI
                 Match m = Regex.Match(key.Text, @"^{([\w_]+)}[\w\W]*", RegexOptions.IgnoreCase | RegexOptions.Compiled);
                 switch (Key.Type)
                 {
-                    case Key.Key_Type.MODIFIER:
+                    case Key.Key_Type.Modifier:
                         if (m.Success)
                         {
                             PMC_Modifier_Code code = (PMC_Modifier_Code)Enum.Parse(typeof(PMC_Modifier_Code), m.Groups[1].Value);
@@ -128,7 +127,7 @@ namespace Zenmelor.USB_PMC_Control.UI
                             ttt = code.GetDescription();
                         }
                         break;
-                    case Key.Key_Type.UTILITY:
+                    case Key.Key_Type.Utility:
                         if (m.Success)
                         {
                             PMC_Utility_Code code = (PMC_Utility_Code)Enum.Parse(typeof(PMC_Utility_Code), m.Groups[1].Value);
@@ -136,7 +135,7 @@ namespace Zenmelor.USB_PMC_Control.UI
                             ttt = code.GetDescription();
                         }
                         break;
-                    case Key.Key_Type.KEYPAD:
+                    case Key.Key_Type.MultimediaSequence:
                         if (m.Success)
                         {
                             PMC_Multimedia_Code code = (PMC_Multimedia_Code)Enum.Parse(typeof(PMC_Multimedia_Code), m.Groups[1].Value);
@@ -144,7 +143,7 @@ namespace Zenmelor.USB_PMC_Control.UI
                             ttt = code.GetDescription();
                         }
                         break;
-                    case Key.Key_Type.SYSTEM:
+                    case Key.Key_Type.SystemCtrlSequence:
                         if (m.Success)
                         {
                             PMC_SystemCtrl_Code code = (PMC_SystemCtrl_Code)Enum.Parse(typeof(PMC_SystemCtrl_Code), m.Groups[1].Value);
@@ -152,8 +151,8 @@ namespace Zenmelor.USB_PMC_Control.UI
                             ttt = code.GetDescription();
                         }
                         break;
-                    case Key.Key_Type.KEYBOARD:
-                    case Key.Key_Type.MACRO:
+                    case Key.Key_Type.Text:
+                    case Key.Key_Type.TextSequence:
                         ttt = Key.Text;
                         if (ttt.Length > 5) ttt = ttt.Insert(5, "\r\n");
                         if (ttt.Length > 10)
@@ -164,7 +163,7 @@ namespace Zenmelor.USB_PMC_Control.UI
                     default: break;
                 }
                 string tmpText;
-                if (Key.Type == Key.Key_Type.KEYBOARD || Key.Type == Key.Key_Type.MACRO)
+                if (Key.Type == Key.Key_Type.Text || Key.Type == Key.Key_Type.TextSequence)
                     tmpText = txt ?? "";
                 else
                     tmpText = Key.Type.GetDescription() + "\r\n" + txt ?? "";
@@ -193,24 +192,24 @@ namespace Zenmelor.USB_PMC_Control.UI
             {
                 switch (key.Type)
                 {
-                    case Key.Key_Type.UTILITY:
+                    case Key.Key_Type.Utility:
                         PMC_Utility_Code code = (PMC_Utility_Code)Enum.Parse(typeof(PMC_Utility_Code), m.Groups[1].Value);
                         but.Image = Key_Layout.Get_Button_Image_Utility((int)code);
                         switch (code)
                         {
-                            case PMC_Utility_Code.DPI_LED_OFF: but.Text = "0"; break;
-                            case PMC_Utility_Code.DPI_LED_ON: but.Text = "1"; break;
-                            case PMC_Utility_Code.DPI_LED_FLASH: but.Text = "2"; break;
-                            case PMC_Utility_Code.ACCELERATION_LED_OFF: but.Text = "0↨"; break;
-                            case PMC_Utility_Code.ACCELERATION_LED_ON: but.Text = "1↨"; break;
-                            case PMC_Utility_Code.ACCELERATION_LED_FLASH: but.Text = "2↨"; break;
+                            case PMC_Utility_Code.USB_KEYCODE_UT0: but.Text = "0"; break;
+                            case PMC_Utility_Code.USB_KEYCODE_UT1: but.Text = "1"; break;
+                            case PMC_Utility_Code.USB_KEYCODE_UT2: but.Text = "2"; break;
+                            case PMC_Utility_Code.USB_KEYCODE_UT4: but.Text = "0↨"; break;
+                            case PMC_Utility_Code.USB_KEYCODE_UT5: but.Text = "1↨"; break;
+                            case PMC_Utility_Code.USB_KEYCODE_UT6: but.Text = "2↨"; break;
                             default: break;
                         }
                         break;
-                    case Key.Key_Type.KEYPAD:
+                    case Key.Key_Type.MultimediaSequence:
                         but.Image = Key_Layout.Get_Button_Image_Multimedia((int)(PMC_Multimedia_Code)Enum.Parse(typeof(PMC_Multimedia_Code), m.Groups[1].Value));
                         break;
-                    case Key.Key_Type.SYSTEM:
+                    case Key.Key_Type.SystemCtrlSequence:
                         but.Image = Key_Layout.Get_Button_Image_System((int)(PMC_SystemCtrl_Code)Enum.Parse(typeof(PMC_SystemCtrl_Code), m.Groups[1].Value));
                         break;
                     default: break;

@@ -1,6 +1,5 @@
 using System;
 using System.Windows.Forms;
-using Zenmelor.Devices.Forms;
 using Zenmelor.Utils.Forms;
 using Zenmelor.USB_PMC_Control.Properties;
 
@@ -33,7 +32,7 @@ namespace Zenmelor.USB_PMC_Control.UI
             DialogResult result = dlg.ShowDialog();
             if (result == DialogResult.OK || result == DialogResult.Yes)
             {
-                if (deviceUI.ActiveDevice.Set_Serialnumber(dlg.Input).Status == Utils.Status.Enum.Status.OK)
+                if (deviceUI.ActiveDevice.Set_Serialnumber(dlg.Input).Status == Status.OK)
                 {
                     deviceUI.ActiveDevice.Update_System_Information();
                     MessageBox.Show("New FS number set!", "Info", MessageBoxButtons.OK, MessageBoxIcon.Information);

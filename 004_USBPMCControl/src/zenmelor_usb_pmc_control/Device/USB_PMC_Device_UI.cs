@@ -7,6 +7,7 @@ using HidLibrary;
 using System.Threading;
 using Zenmelor.Devices.USB_PMC;
 using Zenmelor.Utils;
+using Zenmelor.Utils.Forms;
 
 using Zenmelor.USB_PMC_Control.UI;
 using Zenmelor.Devices.USB_PMC.Components;
@@ -137,7 +138,7 @@ namespace Zenmelor.USB_PMC_Control.UI
 
             List<KeyLED> leds = new List<KeyLED>();
             for (byte i = 0; i < 12; i++)
-                leds.Add(new KeyLED(i, KeyLED.KeyLED_Type.OFF, 0));
+                leds.Add(new KeyLED(i, KeyLED.KeyLED_Type.KEYBOARD_LED_TYPE_NONE, 0));
 
             for (int i = 0; i <tlp_KeyLEDs.RowCount-2; i++)
             {
@@ -202,7 +203,7 @@ namespace Zenmelor.USB_PMC_Control.UI
             foreach (Control control in tlp_KeyLEDs.Controls)
             {
                 if (control.GetType() == typeof(LED_UI))
-                    ((LED_UI)control).Set_LED_Config(new KeyLED((byte)((LED_UI)control).ID, KeyLED.KeyLED_Type.OFF, 0));
+                    ((LED_UI)control).Set_LED_Config(new KeyLED((byte)((LED_UI)control).ID, KeyLED.KeyLED_Type.KEYBOARD_LED_TYPE_NONE, 0));
             }
         }
 
@@ -241,7 +242,7 @@ namespace Zenmelor.USB_PMC_Control.UI
 
             this.ActiveDevice.ProgressChanged += ActiveDevice_ProgressChanged;
 
-            PMC_Status error = this.ActiveDevice.Initialize(null, 3, new Zenmelor.Devices.Port_Configuration("ff", "ff"), false);
+            Message error = this.ActiveDevice.Initialize(null, 3, new Zenmelor.Devices.Port_Configuration("ff", "ff"), false);
             if (error.Status == Status.None)
             {
                 this.Invoke((MethodInvoker)(() =>
@@ -381,9 +382,9 @@ namespace Zenmelor.USB_PMC_Control.UI
             else
                 pageMax = this.tc_Key_Layers.TabPages[page_name];
 
-            string fn_Max_String = (string)this.ActiveDevice.Configuration.Get_ConfigOption_Value(USB_PMC.Get_Config_Name(Zenmelor.Devices.USB_PMC.USB_PMC.Config_Category.KEYPAD), USB_PMC.Get_Config_Name(Zenmelor.Devices.USB_PMC.USB_PMC.Config_Option.KEYPAD_KEYLAYER_FUNCTION));
-            int keyDim = (int)this.ActiveDevice.Configuration.Get_ConfigOption_Value(USB_PMC.Get_Config_Name(Zenmelor.Devices.USB_PMC.USB_PMC.Config_Category.KEYPAD), USB_PMC.Get_Config_Name(Zenmelor.Devices.USB_PMC.USB_PMC.Config_Option.KEYPAD_COLUMNS));
-            int typematic_keyLayers = (int)this.ActiveDevice.Configuration.Get_ConfigOption_Value(USB_PMC.Get_Config_Name(Zenmelor.Devices.USB_PMC.USB_PMC.Config_Category.KEYPAD), USB_PMC.Get_Config_Name(Zenmelor.Devices.USB_PMC.USB_PMC.Config_Option.KEYPAD_NR_OF_KEYLAYERS));
+            string fn_Max_String = (string)this.ActiveDevice.Configuration.Get_ConfigOption_Value(USB_PMC.Get_Config_Name(Zenmelor.Devices.USB_PMC.USB_PMC.Config_Category.Keypad), USB_PMC.Get_Config_Name(Zenmelor.Devices.USB_PMC.USB_PMC.Config_Option.Size), 0, (int)this.ActiveDevice.Active_Profile);
+            int keyDim = (int)this.ActiveDevice.Configuration.Get_ConfigOption_Value(USB_PMC.Get_Config_Name(Zenmelor.Devices.USB_PMC.USB_PMC.Config_Category.Keypad), USB_PMC.Get_Config_Name(Zenmelor.Devices.USB_PMC.USB_PMC.Config_Option.Key_Max_Number), 0, (int)this.ActiveDevice.Active_Profile);
+            int typematic_keyLayers = (int)this.ActiveDevice.Configuration.Get_ConfigOption_Value(USB_PMC.Get_Config_Name(Zenmelor.Devices.USB_PMC.USB_PMC.Config_Category.Keypad), USB_PMC.Get_Config_Name(Zenmelor.Devices.USB_PMC.USB_PMC.Config_Option.Layer_Max_Number), 0, (int)this.ActiveDevice.Active_Profile);
             Key_Layer_UI kpt_UI = new Key_Layer_UI(layer, fn_Max_String, keys, typematic_keyLayers, this.create_Key_Config_GUI_CALLBACK, this.clear_Key_Config_GUI_CALLBACK);
             kpt_UI.KeyClicked += this.Kpt_UI_KeyClicked;
             kpt_UI.KeyCleared += this.Kpt_UI_KeyCleared;
@@ -709,7 +710,7 @@ namespace Zenmelor.USB_PMC_Control.UI
                             }
                             else
                             {
-                                leds.Add(new KeyLED((byte)i, KeyLED.KeyLED_Type.OFF, 0));
+                                leds.Add(new KeyLED((byte)i, KeyLED.KeyLED_Type.KEYBOARD_LED_TYPE_NONE, 0));
                             }
                         }
 
@@ -845,7 +846,7 @@ namespace Zenmelor.USB_PMC_Control.UI
                     {
                         int activeKey = -1;
                         bool pgmMode = false;
-                        if (this.ActiveDevice.Get_Active_Key(ref activeKey, ref pgmMode).Status == Status.None)
+                        if (this.ActiveDevice.Get_Active_Key(out activeKey, out pgmMode).Status == Status.None)
                         {
                             if (activeKey >= 0 && activeKey != lastActiveKey)
                             {
@@ -918,8 +919,8 @@ namespace Zenmelor.USB_PMC_Control.UI
 
         private void Init_Device_UI()
         {
-            int keyLayerFn = (int)this.ActiveDevice.Configuration.Get_ConfigOption_Value(Zenmelor.Devices.USB_PMC.USB_PMC.Get_Config_Name(Zenmelor.Devices.USB_PMC.USB_PMC.Config_Category.KEYPAD), Zenmelor.Devices.USB_PMC.USB_PMC.Get_Config_Name(Zenmelor.Devices.USB_PMC.USB_PMC.Config_Option.KEYPAD_NR_OF_KEYLAYERS));
-            int nrOfColumns = (int)this.ActiveDevice.Configuration.Get_ConfigOption_Value(USB_PMC.Get_Config_Name(USB_PMC.Config_Category.KEYPAD), USB_PMC.Get_Config_Name(USB_PMC.Config_Option.KEYPAD_COLUMNS));
+            int keyLayerFn = (int)this.ActiveDevice.Configuration.Get_ConfigOption_Value(Zenmelor.Devices.USB_PMC.USB_PMC.Get_Config_Name(Zenmelor.Devices.USB_PMC.USB_PMC.Config_Category.Keypad), Zenmelor.Devices.USB_PMC.USB_PMC.Get_Config_Name(Zenmelor.Devices.USB_PMC.USB_PMC.Config_Option.Layer_Max_Number), 0, (int)this.ActiveDevice.Active_Profile);
+            int nrOfColumns = (int)this.ActiveDevice.Configuration.Get_ConfigOption_Value(USB_PMC.Get_Config_Name(USB_PMC.Config_Category.Keypad), USB_PMC.Get_Config_Name(USB_PMC.Config_Option.Key_Max_Number), 0, (int)this.ActiveDevice.Active_Profile);
             if (!this.deviceRemoved)
             {
                 for (byte i = 0; i < keyLayerFn; i++)
