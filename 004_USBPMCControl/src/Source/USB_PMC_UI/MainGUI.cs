@@ -28,7 +28,7 @@ namespace Zenmelor.USB_PMC_Control
         // Log
         private Log log;
         private string logFileName;
-        private string logDirectory = Application.StartupPath + "\\Log\\";
+        private string logDirectory = Path.Combine(Application.StartupPath, "Log") + Path.DirectorySeparatorChar;
         private int logID = -1;
 
         // USB IDs
