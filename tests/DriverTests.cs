@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Threading;
 using System.IO;
 using System.Linq;
 using HidLibrary;
@@ -6,6 +8,8 @@ using Xunit;
 using Zenmelor;
 using Zenmelor.Devices;
 using Zenmelor.Devices.USB_PMC;
+using Zenmelor.Devices.USB_PMC.Components;
+using Zenmelor.Utils.Configuration;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
@@ -42,7 +46,114 @@ namespace Tests
             Assert.Equal("FS000000", pmc.SerialNumber);
             Assert.Equal(192, pmc.Configuration.Get_ConfigOption_Value("KEYPAD", "KEYPADMAX", 0, 1));
             Assert.Equal("12x12", pmc.Configuration.Get_ConfigOption_Value("KEYPAD", "SIZE", 0, 1));
-            Assert.Equal(11, pmc.Configuration.Get_ConfigOption_Value("KEYPAD", "RATE", 0, 1));
+        }
+    
+        [Fact]
+        public void Configuration_written_and_saved_reads_back_with_its_error_bits()
+        {
+            USB_PMC pmc = Connect(plugFile);
+            Config config = pmc.Get_Config();
+            ConfigSet set = config.Profile_Configurations[1];
+            Assert.True(config.Set_ConfigOption_Value("KEYPAD", "DELAY", 0, 1, "750"));
+            Assert.True(config.Set_ConfigOption_Value("KEYPAD", "RATE", 0, 1, 24));
+            Assert.True(config.Set_ConfigOption_Value("GEN", "ERROR", 0, 1, 0x03));
+            Assert.Equal(Status.Complete, pmc.Set_Config(set, Profile.Default).Status);
+
+            config.Set_ConfigOption_Value("KEYPAD", "DELAY", 0, 1, "150");
+            config = pmc.Get_Config();
+            Assert.Equal("750", config.Get_ConfigOption_Value("KEYPAD", "DELAY", 0, 1));
+            Assert.Equal(24, config.Get_ConfigOption_Value("KEYPAD", "RATE", 0, 1));
+            Assert.Equal(3, (int)config.Get_ConfigOption_Value("GEN", "ERROR", 0, 1) & 0x03);
+            Assert.Equal(192, config.Get_ConfigOption_Value("KEYPAD", "KEYPADMAX", 0, 1));
+        }
+
+        [Fact]
+        public void Key_layer_written_reads_back_as_the_same_keys()
+        {
+            USB_PMC pmc = Connect(plugFile);
+            List<Key> keys = new List<Key>();
+            for (int i = 0; i < 192; i++)
+                keys.Add(new Key(new List<byte>(), new List<byte>(), new List<byte>(), false));
+            keys[0] = new Key(new List<byte>(), new List<byte> { 0x00, 0x0B, 0x00, 0x0C }, new List<byte>(), true);   // text "hi"
+            keys[1] = new Key(new List<byte> { 0x00, 0xE1 }, new List<byte>(), new List<byte>(), false);               // left shift
+            keys[2] = new Key(new List<byte> { 0xFE, 0xF1 }, new List<byte>(), new List<byte>(), false);               // to layer 1
+            keys[191] = new Key(new List<byte>(), new List<byte> { 0xFF, 0xFD, 0x01, 0x00, 0xFF, 0xFC }, new List<byte>(), false); // volume up
+            Assert.Equal(new[] { Key.Key_Type.Text, Key.Key_Type.Modifier, Key.Key_Type.Utility, Key.Key_Type.MultimediaSequence },
+                         new[] { keys[0].Type, keys[1].Type, keys[2].Type, keys[191].Type });
+
+            Assert.Equal("hi", keys[0].Text);
+            Assert.Equal(new List<byte> { 0x00, 0x0B, 0x00, 0x0C }, keys[0].Get_KeyPressed_Bytes());
+            Assert.Equal(Status.Complete, pmc.Set_Key_Layer_Configuration(1, keys).Status);
+            List<Key> read = pmc.Get_Key_Layer_Configuration(1);
+
+            Assert.Equal(192, read.Count);
+            Assert.Equal("hi", read[0].Text);
+            Assert.True(read[0].Typematic);
+            Assert.Equal("{USB_KEYCODE_LEFTSHIFT}", read[1].Text);
+            Assert.Equal(Key.Key_Type.Utility, read[2].Type);
+            Assert.Equal("{USB_KEYCODE_UT1}", read[2].Text);
+            Assert.Equal(Key.Key_Type.MultimediaSequence, read[191].Type);
+            Assert.Equal(keys[191].Get_KeyPressed_Bytes(), read[191].Get_KeyPressed_Bytes());
+            Assert.Equal(Key.Key_Type.Empty, read[3].Type);
+            Assert.Equal(Key.Key_Type.Empty, pmc.Get_Key_Layer_Configuration(0)[0].Type);
+        }
+
+        [Fact]
+        public void LEDs_written_read_back()
+        {
+            USB_PMC pmc = Connect(plugFile);
+            List<KeyLED> leds = pmc.Get_KeyLED_Configuration();
+            Assert.Equal(12, leds.Count);
+            leds[0] = new KeyLED(0, KeyLED.KeyLED_Type.KEYBOARD_LED_TYPE_TABLE1, 0);
+            leds[11] = new KeyLED(11, KeyLED.KeyLED_Type.KEYBOARD_LED_TYPE_USERKEY, 42);
+
+            Assert.Equal(Status.Complete, pmc.Set_LED_Configuration(leds).Status);
+            List<KeyLED> read = pmc.Get_KeyLED_Configuration();
+
+            Assert.Equal(KeyLED.KeyLED_Type.KEYBOARD_LED_TYPE_TABLE1, read[0].Type);
+            Assert.Equal(KeyLED.KeyLED_Type.KEYBOARD_LED_TYPE_USERKEY, read[11].Type);
+            Assert.Equal(42, read[11].KeyID);
+            Assert.Equal(KeyLED.KeyLED_Type.KEYBOARD_LED_TYPE_NONE, read[5].Type);
+        }
+
+        [Fact]
+        public void Active_key_and_program_switch_follow_the_keypad()
+        {
+            USB_PMC pmc = Connect(plugFile);
+            int key;
+            bool programMode;
+            Assert.Equal(Status.Complete, pmc.Get_Active_Key(out key, out programMode).Status);
+            Assert.Equal(-1, key);
+            Assert.False(programMode);
+
+            File.WriteAllText(plugFile, "17 PGM");
+            pmc.Get_Active_Key(out key, out programMode);
+            Assert.Equal(17, key);
+            Assert.True(programMode);
+            Assert.Equal(Status.Complete, pmc.KeepAlive().Status);
+        }
+
+        [Fact]
+        public void Serial_number_set_reads_back_and_update_manager_start_is_sent()
+        {
+            USB_PMC pmc = Connect(plugFile);
+            Assert.Equal(Status.Complete, pmc.Set_Serialnumber("FS12ab0f").Status);
+            Assert.Equal(Status.Complete, pmc.Update_System_Information().Status);
+            Assert.Equal("FS12ab0f", pmc.SerialNumber);
+            Assert.Equal(Status.Busy, pmc.Set_Serialnumber("12ab0f").Status);
+            Assert.Equal(Status.Complete, pmc.Start_UDM().Status);
+            pmc.Set_Serialnumber("FS000000");
+        }
+
+        [Fact]
+        public void Unplugging_raises_Removed()
+        {
+            USB_PMC pmc = Connect(plugFile);
+            ManualResetEvent removed = new ManualResetEvent(false);
+            pmc.Removed += () => removed.Set();
+            File.Delete(plugFile);
+            Assert.True(removed.WaitOne(3000));
+            Assert.Empty(HidDevices.Enumerate());
         }
     }
 }
