@@ -1,5 +1,9 @@
 using System;
 using System.Collections.Generic;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading.Tasks;
+using Zenmelor.Communication;
 using System.Threading;
 using System.IO;
 using System.Linq;
@@ -154,6 +158,81 @@ namespace Tests
             File.Delete(plugFile);
             Assert.True(removed.WaitOne(3000));
             Assert.Empty(HidDevices.Enumerate());
+        }
+    
+        /// <summary>
+        /// Plays the USB CDC update manager on 127.0.0.1: answers each line received, but for the one it leaves unanswered.
+        /// </summary>
+        static Task<List<string>> Update_Manager(TcpListener listener, string unanswered)
+        {
+            return Task.Run(() =>
+            {
+                List<string> received = new List<string>();
+                using (TcpClient client = listener.AcceptTcpClient())
+                using (StreamReader reader = new StreamReader(client.GetStream()))
+                {
+                    NetworkStream stream = client.GetStream();
+                    string text = "";
+                    int c;
+                    while ((c = Read(reader)) >= 0)
+                    {
+                        if (c != '\r') { text += (char)c; continue; }
+                        received.Add(text);
+                        string reply = text.StartsWith("110000") ? "speed\r\n" : text == "1" ? "transfer file\r\n" : text == unanswered ? "" : "*";
+                        byte[] bytes = System.Text.Encoding.ASCII.GetBytes(reply);
+                        stream.Write(bytes, 0, bytes.Length);
+                        text = "";
+                    }
+                }
+                return received;
+            });
+        }
+
+        static int Read(StreamReader reader)
+        {
+            try { return reader.Read(); }
+            catch (IOException) { return -1; }
+        }
+
+        static Message Direct_Update(int port, string[] lines, List<UpdateProgress> progress)
+        {
+            Connection con = new Connection(ConnectionType.TCPIP);
+            con.Settings.Receive_EOT = EOT_Chars.CR_LF;
+            con.Settings.Send_EOT = EOT_Chars.CR;
+            USB_PMC pmc = new USB_PMC(null, 0);
+            con.DataReceived += (s, e) => pmc.Communication_Data_Interpreter(s, e);
+            Assert.True(con.Connect(new TCPIP_Connection_Info { IPAddress = IPAddress.Loopback, Port = port }));
+            pmc.Initialize((command, eot) => con.WriteData(command.Command, true), 2, new Port_Configuration("FF", "FF"), true);
+            pmc.UDM_Active = true;
+            pmc.StatusChanged += (s, e) => progress.Add((UpdateProgress)e.Objects[0]);
+            byte[] file = System.Text.Encoding.ASCII.GetBytes(string.Join("\r\n", lines) + "\r\n");
+            Message result = pmc.Direct_Update(con, new Zenmelor.Communication.FileTransfer.File("", "", "", "", "update.emh", file, false), "1234", pmc.Firmware);
+            con.Disconnect();
+            return result;
+        }
+
+        [Fact]
+        public void Firmware_update_sends_speed_transfer_and_every_line_and_stops_on_a_missing_reply()
+        {
+            TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            string[] lines = { ":10000000AA", ":10001000BB", ":00000001FF" };
+
+            List<UpdateProgress> progress = new List<UpdateProgress>();
+            Task<List<string>> manager = Update_Manager(listener, "");
+            Assert.Equal(Status.Complete, Direct_Update(port, lines, progress).Status);
+            // the file ends with CR LF: its last, empty line is the one that needs no reply
+            Assert.Equal(new[] { "110000000000000000000000000000ef", "1", ":10000000AA", ":10001000BB", ":00000001FF", "" }, manager.Result);
+            Assert.Equal(new[] { 25, 50, 75, 100 }, progress.Select(p => p.Progress));
+            Assert.All(progress, p => Assert.Equal(UpdateProgress.UpdateInfoType.TRANSFER, p.Type));
+
+            manager = Update_Manager(listener, ":10001000BB");
+            Message failed = Direct_Update(port, lines, new List<UpdateProgress>());
+            Assert.NotEqual(Status.Complete, failed.Status);
+            Assert.Equal(Error.Timeout, failed.Error);
+            Assert.DoesNotContain(":00000001FF", manager.Result);
+            listener.Stop();
         }
     }
 }
