@@ -401,7 +401,7 @@ namespace Zenmelor.Communication
                 {
                     try
                     {
-                        if (_readThread != null)
+                        if (_readThread != null && _readThread != Thread.CurrentThread)
                         {
                             DateTime waitToStop = DateTime.Now.AddSeconds(10);//wait 10 seconds for the read thread to stop
                             while (_readThread != null && _readThread.IsAlive && (waitToStop - DateTime.Now).TotalSeconds >= 0)

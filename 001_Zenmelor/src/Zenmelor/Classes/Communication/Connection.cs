@@ -348,7 +348,7 @@ namespace Zenmelor.Communication
             try
             {
                 string strippeddata = "";
-                switch (Settings.Receive_EOT)
+                switch (Settings.Send_EOT)
                 {
                     case EOT_Chars.CR:
                         strippeddata = e.RawData.TrimEnd('\r');
