@@ -1,10 +1,17 @@
+using System;
 using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text;
+using System.Text.RegularExpressions;
 using System.Net;
 using System.Net.Sockets;
 using System.Threading;
 using System.Threading.Tasks;
 using Xunit;
+using Zenmelor;
 using Zenmelor.Communication;
+using Zenmelor.Communication.FileTransfer;
 
 namespace Tests
 {
@@ -79,6 +86,64 @@ namespace Tests
             Assert.Equal(ConnectionState.LostConnection, state);
             Assert.True(serverStates.TryTake(out state, 5000));
             Assert.Equal(ConnectionState.Disconnected, state);
+        }
+    
+        static string CheckSum(string data)
+        {
+            return (Encoding.ASCII.GetBytes(data).Sum(b => b) & 0xFFFF).ToString("X4");
+        }
+
+        [Fact]
+        public void File_transfer_uploads_line_by_line_sends_again_on_NACK_and_downloads_the_bytes_sent()
+        {
+            List<string> commands = new List<string>();
+            BlockingCollection<FileTransferStatusEventArgs> events = new BlockingCollection<FileTransferStatusEventArgs>();
+            FileTransfer ft = null;
+            int nacks = 0;
+            Action<string> reply = text =>
+            {
+                string line = "PMC#01>>HOST#02 " + text + "\r\n";
+                ft.Add_Rx_Data(new DataEventArgs(Encoding.ASCII.GetBytes(line), line, Connection.Match_Receive_Header(line.TrimEnd())));
+            };
+            // the device, played by the test
+            ft = new FileTransfer((command, eot) =>
+            {
+                commands.Add(command.Command);
+                Match data = Regex.Match(command.Command, @"^UPL (\d+) (\d+) (\d+) (\w{4}) 0 0 (.*)$");
+                if (command.Command == "UPLOAD test.txt")
+                    reply("UPL START 12 test.txt 5");
+                else if (data.Success && data.Groups[2].Value == "2" && nacks++ == 0)
+                    reply("UPL NACK 12 2");
+                else if (data.Success)
+                    reply(string.Format("UPL ACK 12 {0} {1}", data.Groups[2].Value, CheckSum(data.Groups[5].Value)));
+                else if (command.Command == "UPL END 12")
+                    reply("UPL COMPLETE 12");
+                else if (command.Command == "DOWNLOAD log.txt")
+                {
+                    reply("DNL START 3 log.txt");
+                    reply("DNL 30000010012" + CheckSum("Hello World!") + "00Hello World!");
+                }
+                else if (command.Command.StartsWith("DNL ACK 3 1 "))
+                    reply("DNL END 3");
+                return true;
+            });
+            ft.FileTransferStatusChanged += (s, e) => { if (e.Status != Status.Busy) events.Add(e); };
+            ft.Initialize_FileTransfer("t_");
+
+            string upload = ft.AddFile(new File("PMC", "01", "02", "", "test.txt", Encoding.ASCII.GetBytes("Hello World!"), false));
+            FileTransferStatusEventArgs done;
+            Assert.True(events.TryTake(out done, 10000));
+            Assert.Equal(upload, done.TransferID);
+            Assert.Equal(Status.Complete, done.Status);
+            Assert.Equal(new[] { "UPLOAD test.txt", "UPL 12 1 5 " + CheckSum("Hello") + " 0 0 Hello", "UPL 12 2 5 " + CheckSum(" Worl") + " 0 0  Worl",
+                                 "UPL 12 2 5 " + CheckSum(" Worl") + " 0 0  Worl", "UPL 12 3 2 " + CheckSum("d!") + " 0 0 d!", "UPL END 12" }, commands);
+
+            string download = ft.AddFile(new File("PMC", "01", "02", "", "log.txt", 12, false));
+            Assert.True(events.TryTake(out done, 10000));
+            Assert.Equal(Status.Complete, done.Status);
+            Assert.Equal(TransferType.Download, done.TransferType);
+            Assert.Equal("Hello World!", Encoding.ASCII.GetString(ft.GetDownload(download).Content));
+            ft.Close_FileTransfer();
         }
     }
 }

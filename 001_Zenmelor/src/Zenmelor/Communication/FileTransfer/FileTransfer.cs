@@ -198,6 +198,7 @@ namespace Zenmelor.Communication.FileTransfer
         public FileTransfer(Func<CommandInfo, bool, bool> WriteData)
         {
             WriteData_Delegate = WriteData;
+            conn_settings = new Connection_Settings();
             communication_Data = new Dictionary<string, List<TransmissionData>>();
             runtime = 0;
             t_Runtime = new System.Timers.Timer(1000);
@@ -1552,7 +1553,7 @@ namespace Zenmelor.Communication.FileTransfer
                                                                 {
                                                                     upload.Status = TransferStatus.Error;
                                                                     result = new Message(Status.Error, "Resend timeout", Error.Timeout);
-                                                                    Write(new CommandInfo(file.Destination, file.Port_Command, file.Destination, file.Port_Reply, "UPL ERROR " + upload.ID + "6", "", ""));
+                                                                    Write(new CommandInfo(file.Destination, file.Port_Command, file.Destination, file.Port_Reply, "UPL ERROR " + upload.ID + " 6", "", ""));
                                                                 }
                                                                 break;
                                                         }
@@ -1612,7 +1613,7 @@ namespace Zenmelor.Communication.FileTransfer
                                                             else if (Regex.IsMatch(singleResponse.Text, "UPL ERROR", RegexOptions.IgnoreCase | RegexOptions.Compiled))
                                                             {
                                                                 //Error
-                                                                var matches = Regex.Match(singleResponse.Text, "UPL\\s+ERROR\\s+(\\d)\\s+(\\d*)", RegexOptions.IgnoreCase | RegexOptions.Compiled);
+                                                                var matches = Regex.Match(singleResponse.Text, "UPL\\s+ERROR\\s+(\\d+)\\s+(\\d*)", RegexOptions.IgnoreCase | RegexOptions.Compiled);
                                                                 if (matches.Success)
                                                                 {
                                                                     if (Convert.ToInt32(matches.Groups[1].Value) == upload.ID)
@@ -1658,7 +1659,7 @@ namespace Zenmelor.Communication.FileTransfer
                             {
                                 try
                                 {
-                                    var matches = Regex.Match(data.Text, "UPL\\s+ERROR\\s+(\\d)\\s+(\\d*)", RegexOptions.IgnoreCase | RegexOptions.Compiled);
+                                    var matches = Regex.Match(data.Text, "UPL\\s+ERROR\\s+(\\d+)\\s+(\\d*)", RegexOptions.IgnoreCase | RegexOptions.Compiled);
                                     if (matches.Success)
                                     {
                                         var errorCode = Convert.ToInt32(matches.Groups[2].Value);
@@ -1844,7 +1845,7 @@ namespace Zenmelor.Communication.FileTransfer
                                                                 else if (Regex.IsMatch(singleResponse.Text, "DNL ERROR", RegexOptions.IgnoreCase | RegexOptions.Compiled))
                                                                 {
                                                                     //Error
-                                                                    var matches = Regex.Match(singleResponse.Text, "DNL\\s+ERROR\\s+(\\d)\\s+(\\d*)", RegexOptions.IgnoreCase | RegexOptions.Compiled);
+                                                                    var matches = Regex.Match(singleResponse.Text, "DNL\\s+ERROR\\s+(\\d+)\\s+(\\d*)", RegexOptions.IgnoreCase | RegexOptions.Compiled);
                                                                     if (matches.Success)
                                                                     {
                                                                         if (Convert.ToInt32(matches.Groups[1].Value) == download.ID)
