@@ -12,6 +12,8 @@ using Xunit;
 using Zenmelor;
 using Zenmelor.Communication;
 using Zenmelor.Communication.FileTransfer;
+using Zenmelor.Protocols.XTP;
+using Zenmelor.Utils;
 
 namespace Tests
 {
@@ -144,6 +146,44 @@ namespace Tests
             Assert.Equal(TransferType.Download, done.TransferType);
             Assert.Equal("Hello World!", Encoding.ASCII.GetString(ft.GetDownload(download).Content));
             ft.Close_FileTransfer();
+        }
+    
+        [Fact]
+        public void XTP_telegrams_go_both_ways_acknowledged_and_keep_alive_holds_the_link()
+        {
+            int port = FreePort();
+            Connection controllerConnection = new Connection(ConnectionType.TCPIPServer), moduleConnection = new Connection(ConnectionType.TCPIP);
+            controllerConnection.Settings.Receive_EOT = moduleConnection.Settings.Receive_EOT = EOT_Chars.CR;
+            CXTPProtocol controller = new CXTPProtocol(controllerConnection, new Log());
+            CXTPProtocol module = new CXTPProtocol(moduleConnection, new Log());
+            BlockingCollection<string> atController = new BlockingCollection<string>(), atModule = new BlockingCollection<string>(), sentByModule = new BlockingCollection<string>();
+            controller.XTPDataAvailable += (s, e) => atController.Add(e.Data);
+            module.XTPDataAvailable += (s, e) => atModule.Add(e.Data);
+            moduleConnection.DataReceived += (s, e) => sentByModule.Add(e.Data);
+            int restarts = 0;
+            controller.XTPRestarted += (s, e) => restarts++;
+
+            Task listening = Task.Run(() => controller.StartXTPProtocol(IPAddress.Loopback, port, "localhost"));
+            Thread.Sleep(1000);
+            module.StartXTPProtocol(IPAddress.Loopback, port, "localhost");
+            Assert.True(listening.Wait(5000));
+
+            module.Send("HELLO CONTROLLER");
+            string data, ack;
+            Assert.True(atController.TryTake(out data, 5000));
+            Assert.Equal("HELLO CONTROLLER", data);
+            Assert.True(sentByModule.TryTake(out ack, 5000));
+            Assert.Equal("MCAF00010000000000000000", ack);   // ACK of PID 1 without error
+
+            controller.Send("HELLO MODULE");
+            Assert.True(atModule.TryTake(out data, 5000));
+            Assert.Equal("HELLO MODULE", data);
+
+            Thread.Sleep(12000);   // longer than the controller waits for a keep alive
+            Assert.Equal(0, restarts);
+            module.Send("STILL HERE");
+            Assert.True(atController.TryTake(out data, 5000));
+            Assert.Equal("STILL HERE", data);
         }
     }
 }

@@ -169,6 +169,7 @@ namespace Zenmelor.Protocols.XTP
 			XTPRestarted += Handle_XTPRestart;
 
 			//Start the connection.
+			connection_tcp.Settings.Send_EOT = EOT_Chars.CR;
 			try
 			{
 				if (!connection_tcp.IsConnected)
@@ -184,7 +185,6 @@ namespace Zenmelor.Protocols.XTP
 			}
 
 			//Add connection event handler for data received and data send event.
-			connection_tcp.Settings.Send_EOT = EOT_Chars.CR;
 			connection_tcp.DataReceived += new Connection.DataEventHandler(Handle_DataReceivedEvent);
 			connection_tcp.DataSend += new Connection.DataEventHandler(Handle_DataSendEvent);
 
