@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
+using System.Diagnostics;
+using Path = System.IO.Path;
 using System.Linq;
 using System.Text;
 using System.Text.RegularExpressions;
@@ -184,6 +186,22 @@ namespace Tests
             module.Send("STILL HERE");
             Assert.True(atController.TryTake(out data, 5000));
             Assert.Equal("STILL HERE", data);
+        }
+    
+        [Fact]
+        public void UDP_broadcast_finds_the_device_that_answers_by_its_MAC()
+        {
+            string folder = Path.GetDirectoryName(typeof(CommunicationTests).Assembly.Location);
+            ProcessStartInfo start = new ProcessStartInfo("sh", string.Format("\"{0}\" \"{1}\" 30718 02-00-5E-10-20-30",
+                Path.Combine(folder, "udp", "run.sh"), typeof(UdpBroadcast).Assembly.Location)) { UseShellExecute = false, RedirectStandardOutput = true };
+            using (Process run = Process.Start(start))
+            {
+                string output = run.StandardOutput.ReadToEnd();
+                run.WaitForExit();
+                if (run.ExitCode == 77)
+                    return;   // this machine refuses network namespaces
+                Assert.Contains("FOUND 02-00-5E-10-20-30", output);
+            }
         }
     }
 }
