@@ -14,6 +14,7 @@ using Xunit;
 using Zenmelor;
 using Zenmelor.Communication;
 using Zenmelor.Communication.FileTransfer;
+using Zenmelor.Devices;
 using Zenmelor.Protocols.XTP;
 using Zenmelor.Utils;
 
@@ -202,6 +203,21 @@ namespace Tests
                     return;   // this machine refuses network namespaces
                 Assert.Contains("FOUND 02-00-5E-10-20-30", output);
             }
+        }
+    
+        [Fact]
+        public void Device_module_parses_its_type_and_bit_masks_and_builds_action_schemes()
+        {
+            Device_Module module = Device_Module.Parse("FS1234", "2", "0A", "8001", "0005");
+            Assert.Equal(Device_Module.ModuleType.Stacklight_ESL04, module.Type);
+            Assert.True(module.SubModules_In[0].Active && module.SubModules_In[15].Active && !module.SubModules_In[1].Active);
+            Assert.True(module.SubModules_Out[0].Active && module.SubModules_Out[2].Active && !module.SubModules_Out[1].Active);
+            Assert.Null(Device_Module.Parse("FS1234", "2", "FF", "0", "0"));
+
+            Device_Module.ActionScheme flash = module.Create_ActionScheme(new List<int> { 0, 3, 8 }, Device_Module.SubModuleState.Flash, 5m, 1.5m, 50);
+            Assert.Equal("109", flash.SubID);
+            Assert.Equal("on 1.5 50", flash.Parameters);
+            Assert.Equal("0", module.Create_ActionScheme(new List<int>(), Device_Module.SubModuleState.Off, 0, 0, 0).SubID);
         }
     }
 }

@@ -54,7 +54,7 @@ namespace Zenmelor.Communication.FileTransfer
         /// <param name="e">Status to display</param>
         public delegate void FileTransferEventHandler(object sender, FileTransferStatusEventArgs e);
 
-        public event FileTransferEventHandler FileTransferStatusChanged;
+        public event Zenmelor.Devices.FileTransferEventHandler FileTransferStatusChanged;
 
         #region Class Properties
 
