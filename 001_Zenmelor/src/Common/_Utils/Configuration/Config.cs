@@ -55,11 +55,11 @@ namespace Zenmelor.Utils.Configuration
             Boolean found = false;
             if (path != "")
             {
-                String filename = path + "\\XML\\" + settingsName;
+                String filename = Path.Combine(path, "XML", settingsName);
                 try
                 {
-                    if (!Directory.Exists(path + "\\XML"))
-                        Directory.CreateDirectory(path + "\\XML");
+                    if (!Directory.Exists(Path.Combine(path, "XML")))
+                        Directory.CreateDirectory(Path.Combine(path, "XML"));
 
                     Assembly assembly = Assembly.GetCallingAssembly();
                     String[] names = assembly.GetManifestResourceNames();
@@ -137,7 +137,7 @@ namespace Zenmelor.Utils.Configuration
                                         foreach (int param in option.Arguments.Keys)
                                         {
                                             if (!((option.Arguments[param].ValueType == option_other.Arguments[param].ValueType) && (option.Arguments[param].Type == option_other.Arguments[param].Type) &&
-                                                (option.Arguments[param].Value == option_other.Arguments[param].Value)))
+                                                Equals(option.Arguments[param].Value, option_other.Arguments[param].Value)))
                                             {
                                                 equal = false;
                                                 break;
@@ -223,6 +223,8 @@ namespace Zenmelor.Utils.Configuration
 
                         foreach (ConfigOption option in category.Options.Values)
                         {
+                            if (xCategory.Element(option.Name) != null)
+                                continue;
                             XElement xOption = new XElement(option.Name, new XAttribute("enabled", Convert.ToString(option.Enabled)), new XAttribute("showEnabled", Convert.ToString(option.ShowEnabled)));
                             xOption.Add(new XElement("profileparameters", Convert.ToString(option.Profile_Parameters)));
                             xOption.Add(new XElement("readonly", Convert.ToString(option.ReadOnly)));
@@ -670,6 +672,8 @@ namespace Zenmelor.Utils.Configuration
                     return false;
 
                 ConfigArgument[] args = new ConfigArgument[parameterIndex + 1];
+                for (int index = 0; index < parameterIndex; index++)
+                    args[index] = new ConfigArgument("", "Config.Parameter");
                 args[parameterIndex] = new ConfigArgument(value, "Config.Parameter");
                 selOption = new ConfigOption(option, args);
 
