@@ -31,6 +31,7 @@ namespace Zenmelor.SeeQ
             dict_parameter.Add("ZInt", "-255");
             dict_parameter.Add("ZExt", "-255");
             dict_parameter.Add("SetTemp", "-255");
+            dict_parameter.Add("OptSensID", "-255");
             dict_parameter.Add("Hyst", "-255");
 
             d_initialPrice = "-255";
@@ -88,9 +89,9 @@ namespace Zenmelor.SeeQ
             else    // wenn die Komponenten Quelle ist
             {
                 double d_price = ((t_MeasuredTemp - _tref) <= 2) ? 0 : Convert.ToDouble(d_initialPrice,cinfo_culture);
-                this.dict_parameter["Price"] = Convert.ToString(d_price);
+                this.dict_parameter["Price"] = Convert.ToString(d_price, cinfo_culture);
 
-                if (this.Name == "Solar600")
+                if (this.Name == "SolarPanelSOLAR600")
                 {
                     if (t_MeasuredTemp >= 95)
                     { 

@@ -284,7 +284,7 @@ namespace Zenmelor.SeeQ
                 case "RTD":
                     return new CRTD();
 
-                case "SWITCHASSENSOR":
+                case "SwitchAsSensor":
                     return new CSwitchAsSensor();
 
                 default:

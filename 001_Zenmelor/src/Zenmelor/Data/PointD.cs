@@ -5,8 +5,8 @@ namespace Zenmelor.Data
     /// </summary>
     public class PointD
     {
-        public double X { get; set; }
-        public double Y { get; set; }
+        public double X { get; private set; }
+        public double Y { get; private set; }
 
         public PointD(double x, double y)
         {

@@ -61,7 +61,7 @@ namespace Zenmelor.Data
 
                             try
                             {
-                                userID = match.Groups[35].Value.Split(' ');
+                                userID = match.Groups[36].Value.Split(' ');
                                 if (userID.Length >= 1)
                                 {
                                     this.Station_Name = userID[0];

@@ -458,6 +458,9 @@ namespace Zenmelor.Data
                     case CurveDataType.State:
                         result = this.state;
                         break;
+                    case CurveDataType.Click:
+                        result = this.click;
+                        break;
                 }
 
                 return result;
