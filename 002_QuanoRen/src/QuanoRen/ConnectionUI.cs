@@ -248,6 +248,7 @@ namespace Zenmelor.Utils.UserInterfaces
                     connectionConsole = null;                    
                 });
                 t.IsBackground = true;
+                t.SetApartmentState(System.Threading.ApartmentState.STA);
                 t.Name = "ComConsole: " + Connection.Name;
                 t.Start();
             }

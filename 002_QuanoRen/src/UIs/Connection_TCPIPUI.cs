@@ -70,6 +70,7 @@ namespace Zenmelor.Utils.UserInterfaces
             tb_IP_4.BackColor = nud_Port.BackColor;
 
             nud_Port.Value = Settings_TCPIP.Port;
+            tb_IP_TextChanged(tb_IP_1, EventArgs.Empty);
         }
 
         private void Connection_StatusChanged(object sender, ConnectionStatusEventArgs e)
@@ -400,7 +401,7 @@ namespace Zenmelor.Utils.UserInterfaces
             // 
             this.nud_Port.Location = new System.Drawing.Point(57, 56);
             this.nud_Port.Maximum = new decimal(new int[] {
-            32535,
+            65535,
             0,
             0,
             0});

@@ -35,7 +35,7 @@ namespace Zenmelor.Communication
         public int SendBufferSize { get; set; } = 10000;
         public int ReceiveTimeout { get; set; } = 1000;
         public int SendTimeout { get; set; } = 1000;
-        public int ReplyTimeout { get; set; } = 10000;
+        public int ReplyTimeout { get; set; } = 10;
         public bool NoDelay { get; set; }
         public bool Ping_Before_Connect { get; set; }
         public bool ByteMode { get; set; }

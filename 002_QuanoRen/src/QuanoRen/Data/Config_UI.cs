@@ -172,6 +172,8 @@ namespace Zenmelor.QuanoRen.Data
                                     try
                                     {
                                         ConfigArgument arg = option.Arguments[i];
+                                        if (this.useDefaultValues)
+                                            arg.Value = arg.Info.Default_Value;
                                         if (!treeNode_Option.Nodes.ContainsKey(i.ToString()))
                                         {
 
@@ -424,6 +426,7 @@ namespace Zenmelor.QuanoRen.Data
                     using (XmlReader reader = XmlReader.Create(dlg.FileName, readerSettings))
                     {
                         this.actualSettings.Parse(System.Xml.Linq.XDocument.Load(reader));
+                        this.actualSettings.Set_Language(this.language);
                     }
                     ShowConfiguration(this.actualSettings, false);
                 }

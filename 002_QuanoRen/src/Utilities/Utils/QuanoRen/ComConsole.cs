@@ -96,7 +96,7 @@ namespace Zenmelor.Utils.UserInterfaces
 
             //Entspricht umgekehrt ByteMode im Connection
             if(connection != null)
-                byteMode = !connection.Settings.ByteMode;
+                byteMode = connection.Settings.ByteMode;
             else
                 byteMode = false;
 

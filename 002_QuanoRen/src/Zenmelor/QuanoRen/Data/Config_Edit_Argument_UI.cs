@@ -147,7 +147,7 @@ namespace Zenmelor.QuanoRen.Data
         {
             var nud = (NumericUpDown)sender;
 
-            Argument.Value = nud.Value;
+            Argument.Value = ConfigOption.Convert_StringValue_ToObject(Argument.ValueType, nud.Value.ToString(CultureInfo.InvariantCulture));
             Option.ArgumentsChanged = true;
 
             if (ValueChanged != null)
