@@ -610,7 +610,7 @@ namespace Zenmelor.USB_PMC_Control.UI
                                     catch { }
                                 }
                                 List<Key> temp_keys = new List<Key>();
-                                for (int i = 0; i < 144; i++)
+                                for (int i = 0; i < (int)this.ActiveDevice.Configuration.Get_ConfigOption_Value(USB_PMC.Get_Config_Name(USB_PMC.Config_Category.Keypad), USB_PMC.Get_Config_Name(USB_PMC.Config_Option.Key_Max_Number), 0, (int)this.ActiveDevice.Active_Profile); i++)
                                 {
                                     if (keys.ContainsKey(i))
                                     {
