@@ -179,5 +179,49 @@ namespace Tests
             console.Close();
             connection.Disconnect();
         }
+    
+        /// <summary>
+        /// Answers the next file dialog with the file name, as a user would type it.
+        /// </summary>
+        static System.Windows.Forms.Timer Answer_FileDialog(string fileName)
+        {
+            System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 100 };
+            timer.Tick += (s, e) =>
+            {
+                foreach (Form dialog in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList())
+                {
+                    Button openSave = All<Button>(dialog).FirstOrDefault(b => b.Text == "Save" || b.Text == "Open");
+                    if (openSave == null)
+                        continue;
+                    timer.Stop();
+                    All<ComboBox>(dialog).First(c => c.DropDownStyle == ComboBoxStyle.DropDown).Text = fileName;
+                    openSave.PerformClick();
+                }
+            };
+            timer.Start();
+            return timer;
+        }
+
+        [Fact]
+        public void Configuration_editor_exports_and_imports_XML_with_names()
+        {
+            string file = System.IO.Path.Combine(System.IO.Path.GetTempPath(), System.IO.Path.GetRandomFileName() + ".xml");
+            Settings settings = new Settings(ConfigTests.Load(), Access_Level.Service, Language.English, Settings.CONFIG_CONTROL_IMPORT | Settings.CONFIG_CONTROL_EXPORT | Settings.CONFIG_CONTROL_SAVE);
+            settings.Show();
+            Config_UI ui = settings.Controls.OfType<Config_UI>().Single();
+            Answer_FileDialog(file);
+            Find<Button>(ui, "but_Export").PerformClick();
+            Assert.True(System.IO.File.Exists(file));
+
+            System.IO.File.WriteAllText(file, System.IO.File.ReadAllText(file).Replace("<value profile=\"1\">49</value>", "<value profile=\"1\">55</value>"));
+            Answer_FileDialog(file);
+            Find<Button>(ui, "but_Import").PerformClick();
+            TreeView tree = (TreeView)Find<TabControl>(ui, "tc_Profiles").TabPages[0].Controls[0];
+            Assert.StartsWith("General:", tree.Nodes["GEN"].Text);
+            Assert.Equal("country: 55", tree.Nodes["GEN"].Nodes["COUNTRY"].Nodes["0"].Text);
+            Find<Button>(ui, "but_Save_Config").PerformClick();
+            Assert.Equal(55, settings.GetNewConfig().Get_ConfigOption_Value("GEN", "COUNTRY", 0, 1));
+            System.IO.File.Delete(file);
+        }
     }
 }
