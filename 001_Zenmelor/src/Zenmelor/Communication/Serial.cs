@@ -21,9 +21,8 @@ namespace Zenmelor.Communication
 
         public delegate void ConnectionStatusEventHandler(object sender, ConnectionStatusEventArgs e);
         public event ConnectionStatusEventHandler StatusChanged;
-        public delegate void DataEventHandler(object sender, DataEventArgs e);
-        public event DataEventHandler DataReceived;
-        public event DataEventHandler DataSend;
+        public event Connection.DataEventHandler DataReceived;
+        public event Connection.DataEventHandler DataSend;
 
         public Serial(Serial_Connection_Info info, Connection_Settings settings, string name)
         {

@@ -150,8 +150,8 @@ namespace Zenmelor.Communication
             {
                 case ConnectionType.TCPIP:
                     bool tcp_connected = false;
-                    tcpip.DataSend += new TCPIP.DataEventHandler(ComDataSend);
-                    tcpip.DataReceived += new TCPIP.DataEventHandler(ComDataReceived);
+                    tcpip.DataSend += new DataEventHandler(ComDataSend);
+                    tcpip.DataReceived += new DataEventHandler(ComDataReceived);
                     tcpip.StatusChanged += new TCPIP.ConnectionStatusEventHandler(ComStatusChanged);
                     if (socket == null)
                     {
@@ -167,14 +167,14 @@ namespace Zenmelor.Communication
                     }
                     else
                     {
-                        tcpip.DataSend -= new TCPIP.DataEventHandler(ComDataSend);
-                        tcpip.DataReceived -= new TCPIP.DataEventHandler(ComDataReceived);
+                        tcpip.DataSend -= new DataEventHandler(ComDataSend);
+                        tcpip.DataReceived -= new DataEventHandler(ComDataReceived);
                         tcpip.StatusChanged -= new TCPIP.ConnectionStatusEventHandler(ComStatusChanged);
                     }
                     break;
                 case ConnectionType.Serial:
-                    serial.DataSend += new Serial.DataEventHandler(ComDataSend);
-                    serial.DataReceived += new Serial.DataEventHandler(ComDataReceived);
+                    serial.DataSend += new DataEventHandler(ComDataSend);
+                    serial.DataReceived += new DataEventHandler(ComDataReceived);
                     serial.StatusChanged += new Serial.ConnectionStatusEventHandler(ComStatusChanged);
                     if (serial.Connect())
                     {
@@ -182,8 +182,8 @@ namespace Zenmelor.Communication
                     }
                     else
                     {
-                        serial.DataSend -= new Serial.DataEventHandler(ComDataSend);
-                        serial.DataReceived -= new Serial.DataEventHandler(ComDataReceived);
+                        serial.DataSend -= new DataEventHandler(ComDataSend);
+                        serial.DataReceived -= new DataEventHandler(ComDataReceived);
                         serial.StatusChanged -= new Serial.ConnectionStatusEventHandler(ComStatusChanged);
                     }
                     break;
@@ -211,8 +211,8 @@ namespace Zenmelor.Communication
                     {
                         return true;
                     }
-                    tcpip.DataSend -= new TCPIP.DataEventHandler(ComDataSend);
-                    tcpip.DataReceived -= new TCPIP.DataEventHandler(ComDataReceived);
+                    tcpip.DataSend -= new DataEventHandler(ComDataSend);
+                    tcpip.DataReceived -= new DataEventHandler(ComDataReceived);
                     disconnected = tcpip.Disconnect(timeout);
                     tcpip.StatusChanged -= new TCPIP.ConnectionStatusEventHandler(ComStatusChanged);
                     break;
@@ -221,8 +221,8 @@ namespace Zenmelor.Communication
                     {
                         return true;
                     }
-                    serial.DataSend -= new Serial.DataEventHandler(ComDataSend);
-                    serial.DataReceived -= new Serial.DataEventHandler(ComDataReceived);
+                    serial.DataSend -= new DataEventHandler(ComDataSend);
+                    serial.DataReceived -= new DataEventHandler(ComDataReceived);
                     disconnected = serial.Disconnect();
                     serial.StatusChanged -= new Serial.ConnectionStatusEventHandler(ComStatusChanged);
                     break;
@@ -245,8 +245,8 @@ namespace Zenmelor.Communication
                     {
                         return true;
                     }
-                    tcpip.DataSend -= new TCPIP.DataEventHandler(ComDataSend);
-                    tcpip.DataReceived -= new TCPIP.DataEventHandler(ComDataReceived);
+                    tcpip.DataSend -= new DataEventHandler(ComDataSend);
+                    tcpip.DataReceived -= new DataEventHandler(ComDataReceived);
                     disconnected = tcpip.Disconnect_Async(timeout, reuseSocket);
                     break;
                 case ConnectionType.Serial:
@@ -254,8 +254,8 @@ namespace Zenmelor.Communication
                     {
                         return true;
                     }
-                    serial.DataSend -= new Serial.DataEventHandler(ComDataSend);
-                    serial.DataReceived -= new Serial.DataEventHandler(ComDataReceived);
+                    serial.DataSend -= new DataEventHandler(ComDataSend);
+                    serial.DataReceived -= new DataEventHandler(ComDataReceived);
                     disconnected = serial.Disconnect();
                     serial.StatusChanged -= new Serial.ConnectionStatusEventHandler(ComStatusChanged);
                     break;
