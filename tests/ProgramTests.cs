@@ -324,6 +324,19 @@ namespace Tests
             File.WriteAllText(plugFile, "");
             Pump(() => DeviceUI != null && Layers.TabPages.Count == 3);
             Assert.Equal("Connected", ((ToolStripStatusLabel)Field("tssl_Status")).Text);
+
+            // a second removal is reported to the device that was removed, not to the one removed before
+            List<object> crashes = new List<object>();
+            UnhandledExceptionEventHandler crashed = (s, e) => crashes.Add(e.ExceptionObject);
+            AppDomain.CurrentDomain.UnhandledException += crashed;
+            File.Delete(plugFile);
+            Pump(() => DeviceUI == null);
+            Assert.Contains("Device removed!", File.ReadAllText(after.Replace("L.log", ".log")));
+            File.WriteAllText(plugFile, "");
+            Pump(() => DeviceUI != null && Layers.TabPages.Count == 3);
+            AppDomain.CurrentDomain.UnhandledException -= crashed;
+            Assert.Empty(crashes);
+            Assert.Equal("Connected", ((ToolStripStatusLabel)Field("tssl_Status")).Text);
         }
 
         [Fact]

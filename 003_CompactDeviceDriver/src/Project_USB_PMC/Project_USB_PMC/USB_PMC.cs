@@ -131,6 +131,7 @@ namespace Zenmelor.Devices
 			
 			void Device_Removed()
 			{
+				HIDdevice.MonitorDeviceEvents = false;
 				Removed();
 			}
 
