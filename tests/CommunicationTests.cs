@@ -91,6 +91,15 @@ namespace Tests
             Assert.Equal(ConnectionState.LostConnection, state);
             Assert.True(serverStates.TryTake(out state, 5000));
             Assert.Equal(ConnectionState.Disconnected, state);
+
+            // the server keeps its role: it listens again for the next client
+            listening = Task.Run(() => server.Connect(info));
+            for (int i = 0; i < 50 && !client.Connect(info); i++)
+                Thread.Sleep(100);
+            Assert.True(listening.Result);
+            Assert.True(client.WriteData("again", true));
+            Assert.Equal("again", Next(serverReceived).Data);
+            client.Disconnect();
         }
     
         static string CheckSum(string data)
@@ -187,6 +196,17 @@ namespace Tests
             module.Send("STILL HERE");
             Assert.True(atController.TryTake(out data, 5000));
             Assert.Equal("STILL HERE", data);
+
+            // RESET PID (a command with PID 0) on both sides: the packet numbers start again at 1
+            moduleConnection.WriteData("CMDF00000009000000000000RESET PID", true);
+            controllerConnection.WriteData("MCDF00000009000000000000RESET PID", true);
+            Thread.Sleep(500);
+            module.Send("AFTER RESET");
+            Assert.True(atController.TryTake(out data, 5000));
+            Assert.Equal("AFTER RESET", data);
+            controller.Send("AFTER RESET");
+            Assert.True(atModule.TryTake(out data, 5000));
+            Assert.Equal("AFTER RESET", data);
         }
     
         [Fact]

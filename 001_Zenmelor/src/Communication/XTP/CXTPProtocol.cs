@@ -625,8 +625,8 @@ namespace Zenmelor.Protocols.XTP
 			{
 				case "PID":
 					//Reset PID.
-					i_pid1 = 0;
-					i_pid2 = 0;
+					i_pid1 = 1;
+					i_pid2 = 1;
 					//Clear telegram list, because of pid refresh.
 					lst_telegrams.Clear();
 					break;
@@ -636,15 +636,15 @@ namespace Zenmelor.Protocols.XTP
 					break;
 				case "STATION":
 					//Reset complete station.
-					i_pid1 = 0;
-					i_pid2 = 0;
+					i_pid1 = 1;
+					i_pid2 = 1;
 					lst_telegrams.Clear();
 					lst_telegrams.Clear();
 					break;
 				default:
 					//Reset complete station.
-					i_pid1 = 0;
-					i_pid2 = 0;
+					i_pid1 = 1;
+					i_pid2 = 1;
 					lst_telegrams.Clear();
 					lst_telegrams.Clear();
 					break;

@@ -23,7 +23,7 @@ namespace Zenmelor.Communication
         string receiveEOT;
         byte[] sendEOT;
 
-        bool isServer;
+        internal bool isServer;
 
         readonly Connection_Settings settings;
         TCPIP_Connection_Info info;

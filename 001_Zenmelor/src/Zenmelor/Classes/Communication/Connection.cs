@@ -101,7 +101,7 @@ namespace Zenmelor.Communication
 
         public bool Connect(TCPIP_Connection_Info info, System.Net.Sockets.Socket socket)
         {
-            bool listen = type == ConnectionType.TCPIPServer;
+            bool listen = type == ConnectionType.TCPIPServer || (tcpip != null && tcpip.isServer);
         
             if (tcpip == null)
             {
