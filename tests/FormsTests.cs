@@ -89,6 +89,22 @@ namespace Tests
             Pump(() => country.Text == "country: 42");
             Assert.Equal("country: 42", country.Text);
 
+            // an option of all profiles, set for all profiles: each profile's tab shows the new value
+            System.Windows.Forms.Timer yes = new System.Windows.Forms.Timer { Interval = 100 };
+            yes.Tick += (s, e) => { foreach (Form box in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm").ToList()) All<Button>(box).Single(b => b.Text == "Yes").PerformClick(); };
+            yes.Start();
+            Raise(ui, "Tv_Cat_NodeMouseClick", tree, new TreeNodeMouseClickEventArgs(tree.Nodes["KEYPAD"].Nodes["DELAY"].Nodes["0"], MouseButtons.Left, 1, 0, 0));
+            ComboBox delay = Find<ComboBox>(ui, "ValueCtrl");
+            delay.SelectedIndex = 0;
+            delay.SelectedIndex = 1;
+            yes.Stop();
+            Assert.Equal("delay: 500 ms", ((TreeView)profiles.TabPages[1].Controls[0]).Nodes["KEYPAD"].Nodes["DELAY"].Nodes["0"].Text);
+
+            // the previous configuration is shown with its names
+            Raise(ui, "button4_Click", null, EventArgs.Empty);
+            Assert.Equal("country: 49", ((TreeView)profiles.TabPages[0].Controls[0]).Nodes["GEN"].Nodes["COUNTRY"].Nodes["0"].Text);
+            Assert.Equal("delay: 150 ms", ((TreeView)profiles.TabPages[1].Controls[0]).Nodes["KEYPAD"].Nodes["DELAY"].Nodes["0"].Text);
+
             All<Button>(ui).Single(b => b.Name == "but_Default" && b.Parent.Name == "flowLayoutPanel1").PerformClick();
             tree = (TreeView)profiles.TabPages[1].Controls[0];
             Assert.Equal("country: 49", tree.Nodes["GEN"].Nodes["COUNTRY"].Nodes["0"].Text);

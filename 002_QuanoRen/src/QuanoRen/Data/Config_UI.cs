@@ -329,6 +329,7 @@ namespace Zenmelor.QuanoRen.Data
                                             }
                                             foreach (TabPage tabPage in tc_Profiles.TabPages)
                                             {
+                                                break_all = false;
                                                 foreach (TreeNode iter_category in ((TreeView)tabPage.Controls[0]).Nodes)
                                                 {
                                                     foreach (TreeNode iter_opt in iter_category.Nodes)
@@ -403,6 +404,7 @@ namespace Zenmelor.QuanoRen.Data
         private void button4_Click(object sender, EventArgs e)
         {
             this.actualSettings = this.oldSettings.Copy();
+            this.actualSettings.Set_Language(this.language);
             ShowConfiguration(this.actualSettings, false);
         }
 
