@@ -81,7 +81,7 @@ namespace HidLibrary
                 if (value && monitor == null)
                 {
                     monitor = new Thread(Monitor) { IsBackground = true, Name = "HID monitor" };
-                    monitor.Start();
+                    monitor.Start(IsConnected);
                 }
                 else if (!value)
                     monitor = null;
@@ -105,9 +105,9 @@ namespace HidLibrary
             return IsConnected;
         }
 
-        private void Monitor()
+        private void Monitor(object connected)
         {
-            bool plugged = IsConnected;
+            bool plugged = (bool)connected;
             while (monitor == Thread.CurrentThread)
             {
                 Thread.Sleep(100);
