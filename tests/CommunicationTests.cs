@@ -207,6 +207,8 @@ namespace Tests
             controller.Send("AFTER RESET");
             Assert.True(atModule.TryTake(out data, 5000));
             Assert.Equal("AFTER RESET", data);
+            module.StopXTPProtocol();
+            controller.StopXTPProtocol();
         }
     
         [Fact]
