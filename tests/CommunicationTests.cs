@@ -99,7 +99,54 @@ namespace Tests
             Assert.True(listening.Result);
             Assert.True(client.WriteData("again", true));
             Assert.Equal("again", Next(serverReceived).Data);
-            client.Disconnect();
+            Assert.True(client.Disconnect_Async(0, false));   // closed at once
+            Assert.False(client.IsConnected);
+        }
+
+        static string Take(BlockingCollection<string> received)
+        {
+            string data;
+            Assert.True(received.TryTake(out data, 5000));
+            return data;
+        }
+
+        [Fact]
+        public void TCPIP_hands_on_only_what_arrives_and_frames_on_the_whole_end_marker_in_byte_mode()
+        {
+            TcpListener peer = new TcpListener(IPAddress.Loopback, 0);
+            peer.Start();
+            TCPIP_Connection_Info info = new TCPIP_Connection_Info { Port = ((IPEndPoint)peer.LocalEndpoint).Port };
+            BlockingCollection<string> received = new BlockingCollection<string>();
+
+            // without an end of transmission: what arrives, and nothing while the line is idle
+            TCPIP text = new TCPIP(info, new Connection_Settings { Receive_EOT = EOT_Chars.None }, "text");
+            text.DataReceived += (s, e) => received.Add(e.RawData);
+            Assert.True(text.Connect());
+            using (Socket socket = peer.AcceptSocket())
+            {
+                Thread.Sleep(300);
+                socket.Send(Encoding.ASCII.GetBytes("abc"));
+                Assert.Equal("abc", Take(received));
+                text.Disconnect(-1);
+            }
+
+            // byte mode with CR LF: a marker split over two reads, whole frames without the marker, a full buffer handed on
+            TCPIP bytes = new TCPIP(info, new Connection_Settings { ByteMode = true, ReceiveBufferSize = 8 }, "bytes");
+            bytes.DataReceived += (s, e) => received.Add(e.RawData);
+            Assert.True(bytes.Connect());
+            using (Socket socket = peer.AcceptSocket())
+            {
+                socket.Send(Encoding.ASCII.GetBytes("AB\r"));
+                Thread.Sleep(300);
+                socket.Send(Encoding.ASCII.GetBytes("\nCD\r\n"));
+                Assert.Equal("AB", Take(received));
+                Assert.Equal("CD", Take(received));
+                socket.Send(Encoding.ASCII.GetBytes("0123456789\r\n"));
+                Assert.Equal("01234567", Take(received));
+                Assert.Equal("89", Take(received));
+                bytes.Disconnect(-1);
+            }
+            peer.Stop();
         }
     
         static string CheckSum(string data)
@@ -114,6 +161,7 @@ namespace Tests
             BlockingCollection<FileTransferStatusEventArgs> events = new BlockingCollection<FileTransferStatusEventArgs>();
             FileTransfer ft = null;
             int nacks = 0;
+            ManualResetEventSlim held = new ManualResetEventSlim();
             Action<string> reply = text =>
             {
                 string line = "PMC#01>>HOST#02 " + text + "\r\n";
@@ -124,7 +172,17 @@ namespace Tests
             {
                 commands.Add(command.Command);
                 Match data = Regex.Match(command.Command, @"^UPL (\d+) (\d+) (\d+) (\w{4}) 0 0 (.*)$");
-                if (command.Command == "UPLOAD test.txt")
+                if (command.Command == "UPLOAD held.txt")
+                    reply("UPL START 13 held.txt 5");
+                else if (command.Command.StartsWith("UPL 13 1 "))
+                    held.Set();   // no reply: the upload waits
+                else if (command.Command == @"UPLOAD F:\TC2000\next.txt")
+                    reply(@"UPL START 14 F:\TC2000\next.txt 5");
+                else if (command.Command.StartsWith("UPL 14 "))
+                    reply("UPL ACK 14 1 " + CheckSum("next"));
+                else if (command.Command == "UPL END 14")
+                    reply("UPL COMPLETE 14");
+                else if (command.Command == "UPLOAD test.txt")
                     reply("UPL START 12 test.txt 5");
                 else if (data.Success && data.Groups[2].Value == "2" && nacks++ == 0)
                     reply("UPL NACK 12 2");
@@ -139,6 +197,14 @@ namespace Tests
                 }
                 else if (command.Command.StartsWith("DNL ACK 3 1 "))
                     reply("DNL END 3");
+                else if (command.Command == "DIR /F/LOG")
+                    foreach (string line in new[] { "Directory /F/LOG", "13.10.2014 15:12:22 -RA--        323 COMPILE.ERR", "10.06.2014 13:15:45 <DIR> SUB", "DONE" })
+                        reply(line);
+                else if (command.Command == "DIR /F/LOG/SUB")
+                    foreach (string line in new[] { "Directory /F/LOG/SUB", "10.06.2014 13:15:45          47140 A.TXT", "DONE" })
+                        reply(line);
+                else if (command.Command.StartsWith("ERASE "))
+                    reply("OK");
                 return true;
             });
             ft.FileTransferStatusChanged += (s, e) => { if (e.Status != Status.Busy) events.Add(e); };
@@ -157,6 +223,30 @@ namespace Tests
             Assert.Equal(Status.Complete, done.Status);
             Assert.Equal(TransferType.Download, done.TransferType);
             Assert.Equal("Hello World!", Encoding.ASCII.GetString(ft.GetDownload(download).Content));
+
+            // the queue cleared during an upload: the next file, with a device path, goes after it
+            ft.AddFile(new File("PMC", "01", "02", "", "held.txt", Encoding.ASCII.GetBytes("held"), false));
+            Assert.True(held.Wait(10000));
+            ft.Clear_Transferqueue();
+            string next = ft.AddFile(new File("PMC", "01", "02", @"F:\TC2000", "next.txt", Encoding.ASCII.GetBytes("next"), false));
+            Assert.True(events.TryTake(out done, 10000));
+            Assert.Equal(next, done.TransferID);
+            Assert.Equal(Status.Complete, done.Status);
+
+            // closed and initialized again: a command without reply still ends
+            ft.Close_FileTransfer();
+            ft.Initialize_FileTransfer("t_");
+            Task<FileTransfer.DirectoryInfo> unanswered = Task.Run(() => ft.SearchDirectory("PMC", "01", "02", "/F", "NONE"));
+            Assert.True(unanswered.Wait(20000));
+            Assert.Equal(Status.Busy, unanswered.Result.Status_Message.Status);
+
+            // a listing with an attribute column and a subdirectory, whose content is erased where it is
+            FileTransfer.DirectoryInfo listing = ft.SearchDirectory("PMC", "01", "02", "/F", "LOG");
+            Assert.Equal(new[] { "COMPILE.ERR" }, listing.Files.Select(f => f.FileName));
+            Assert.Equal("/F/LOG/SUB", listing.SubDirectories.Single().FullPath);
+            commands.Clear();
+            ft.RemoveDirectoryContent("PMC", "01", "02", "/F", "LOG", new List<string>());
+            Assert.Equal(new[] { "ERASE /F/LOG/SUB/A.TXT", "ERASE /F/LOG/SUB", "ERASE /F/LOG/COMPILE.ERR" }, commands.Where(c => c.StartsWith("ERASE")));
             ft.Close_FileTransfer();
         }
     
@@ -207,8 +297,32 @@ namespace Tests
             controller.Send("AFTER RESET");
             Assert.True(atModule.TryTake(out data, 5000));
             Assert.Equal("AFTER RESET", data);
+
+            // two telegrams sent before the first is acknowledged carry the next packet numbers
+            BlockingCollection<string> pids = new BlockingCollection<string>();
+            controllerConnection.DataReceived += (s, e) => { if (e.Data.Length > 24) pids.Add(e.Data.Substring(4, 4)); };
+            module.Send("ONE");
+            module.Send("TWO");
+            Assert.True(atController.TryTake(out data, 5000));
+            Assert.True(atController.TryTake(out data, 5000));
+            Assert.Equal("TWO", data);
+            string one, two;
+            Assert.True(pids.TryTake(out one, 5000));
+            Assert.True(pids.TryTake(out two, 5000));
+            Assert.Equal(int.Parse(one) + 1, int.Parse(two));
+
             module.StopXTPProtocol();
             controller.StopXTPProtocol();
+            Thread.Sleep(11000);   // longer than the controller waits for a keep alive: stopped, it stays stopped
+            Assert.Equal(0, restarts);
+
+            // a controller that could not listen stops without having started to send
+            TcpListener busy = new TcpListener(IPAddress.Loopback, 0);
+            busy.Start();
+            CXTPProtocol refused = new CXTPProtocol(new Connection(ConnectionType.TCPIPServer), new Log());
+            refused.StartXTPProtocol(IPAddress.Loopback, ((IPEndPoint)busy.LocalEndpoint).Port, "localhost");
+            refused.StopXTPProtocol();
+            busy.Stop();
         }
     
         [Fact]

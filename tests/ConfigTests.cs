@@ -43,6 +43,19 @@ namespace Tests
         }
 
         [Fact]
+        public void Ranges_listed_with_spaces_arguments_made_with_their_info_and_a_precise_zero()
+        {
+            ArgumentRange steps = new ArgumentRange("<range>1, 10, 1</range>", "System.Int32");
+            Assert.Equal(new object[] { 1, 10, 1 }, new[] { steps.Min, steps.Max, steps.Step });
+            Assert.Equal(new object[] { "a", "b" }, new ArgumentRange("<range>a, b</range>", "System.String").Items.ConvertAll(i => i.Value));
+
+            ConfigArgument weight = new ConfigArgument(0m, "Config.Argument", new ArgumentInfo { Format = new ArgumentFormat("%d3.2") });
+            Assert.Equal("0", ConfigOption.Convert_Object_ToString(weight, false));
+            weight.Value = "1.5";
+            Assert.Equal(1.5m, weight.Value);
+        }
+
+        [Fact]
         public void Values_are_got_and_set_per_profile_unchecked_against_range_and_list()
         {
             Config config = Load();

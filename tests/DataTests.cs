@@ -74,6 +74,7 @@ namespace Tests
             double[] line = Curve.FitLinearFunction(curve, false);
             Assert.Equal(2, line[0], 6);   // slope
             Assert.Equal(1, line[1], 6);   // intercept
+            Assert.Equal(70.0 / 30, Curve.FitLinearFunction(curve, true)[0], 6);   // least squares through zero: sum(xy) / sum(x²)
 
             Curve.WrenchCurveDataPoint point = new Curve.WrenchCurveDataPoint();
             point.Set_Data(CurveDataType.Click, 1);
@@ -84,6 +85,18 @@ namespace Tests
             Assert.Equal(5, read.DataPoints.Count);
             Assert.Equal(9, read.DataPoints[4].Get_Data("Torque"));
             Assert.Equal(40, read.DataPoints[4].Get_Data("Angle"));
+
+            // a first row without numbers, and a column that only a later point has
+            Curve gaps = Curve.From_TXT_File("g", "Torque\tAngle\r\nx\ty\r\n1\t2");
+            Assert.Equal(2, gaps.DataPoints.Count);
+            gaps.Append_DataPoint(new Curve.CurveDataPoint("Torque", 3, "Click", 1));
+            Assert.Equal("Torque\tAngle\tClick\r\n1\t2\r\n3\t\t1", gaps.To_Text_File());
+
+            Curve sorted = new Curve("s");
+            foreach (double torque in new[] { 1.0, 10, 5, 7 })
+                sorted.Append_DataPoint(new Curve.CurveDataPoint("Angle", 0, "Torque", torque));
+            sorted.Sort_Descending("Torque");
+            Assert.Equal(new[] { 10.0, 7, 5, 1 }, sorted.DataPoints.Select(p => p.Get_Data("Torque")));
 
             Curve peak = new Curve("p");
             foreach (double x in new[] { -1.0, 0, 1, 2, 3 })
@@ -177,6 +190,8 @@ namespace Tests
             using (Bitmap text = GraphicsBaseFunctions.Text2Bitmap("PMC", font, Color.Black, Color.White, 96, 96))
             {
                 Assert.True(text.Width > 10 && text.Height > 10);
+                using (Bitmap empty = GraphicsBaseFunctions.Text2Bitmap("", font, Color.Black, Color.White, 96, 96))
+                    Assert.True(empty.Width >= 1);
                 using (Bitmap small = GraphicsBaseFunctions.ResizeImage_HighQuality(text, 20, 10, 96, 96))
                     Assert.Equal(new Size(20, 10), small.Size);
                 using (Image turned = new GraphicsBaseFunctions().RotateImageByAngle(new Bitmap(30, 10), 90))

@@ -21,7 +21,7 @@ namespace Zenmelor.Mathematics
 			double N = x.Length;
 			if (zeroIntercept == true)
 			{
-				parameter[0] = SumX(y, 1) / SumX(x, 1);
+				parameter[0] = SumXY(x, 1, y, 1) / SumX(x, 2);
 				parameter[1] = 0.0;
 			}
 			else

@@ -98,7 +98,7 @@ namespace Zenmelor.Graphic
             Size sizeText = _sizeText.ToSize();
 
             //BackColor = "Color.Transparent" bekommt der String eine weiße Hintergundfarbe
-            Bitmap bProcAdvicesText = new Bitmap(sizeText.Width, sizeText.Height);
+            Bitmap bProcAdvicesText = new Bitmap(System.Math.Max(sizeText.Width, 1), System.Math.Max(sizeText.Height, 1));
             bProcAdvicesText.SetResolution(xDPI, yDPI);
 
             Graphics graphTemp = Graphics.FromImage(bProcAdvicesText);
@@ -107,6 +107,7 @@ namespace Zenmelor.Graphic
 
             graphTemp.FillRectangle(sbBackColor, 0, 0, sizeText.Width, sizeText.Height);
             graphTemp.DrawString(Text, Schrift, sbForeColor, new PointF(0, 0));
+            graphTemp.Dispose(); sbForeColor.Dispose(); sbBackColor.Dispose();
 
             // --- hier gehts zur Neustzung des Bildes nur mit dem Vordergrundtext ---;
             // wenn die Vordergrund- und Hintergrundfarben identisch sind, dann muss keine 
@@ -173,10 +174,11 @@ namespace Zenmelor.Graphic
             Bitmap bmNew = new Bitmap(rectCursorAdvicesText.Width, rectCursorAdvicesText.Height);
             bmNew.SetResolution(xDPI, 
                                 yDPI);
-            Graphics.FromImage(bmNew)
-                    .DrawImage(bProcAdvicesText,
+            using (Graphics graphNew = Graphics.FromImage(bmNew))
+                    graphNew.DrawImage(bProcAdvicesText,
                                0 - i_whiteSpaceLeft,
                                0);
+            bProcAdvicesText.Dispose();
 
             return bmNew;
         }
@@ -246,6 +248,7 @@ namespace Zenmelor.Graphic
             g.RotateTransform(angle);
             g.TranslateTransform(-(float)oldImage.Width / 2, -(float)oldImage.Height / 2);
             g.DrawImage(oldImage, new Point(0, 0));
+            g.Dispose();
             
             return b;
         }

@@ -206,7 +206,7 @@ namespace Zenmelor.Utils.Configuration
                                     {
                                         formatPrecision += "#";
                                     }
-                                    output = String.Format(new CultureInfo("en-US"), "{0:" + formatDigits + "." + formatPrecision + "}", Convert.ToDecimal(value, new CultureInfo("en-US")));
+                                    output = String.Format(new CultureInfo("en-US"), "{0:" + formatDigits + "0." + formatPrecision + "}", Convert.ToDecimal(value, new CultureInfo("en-US")));
                                     break;
                             }
                             break;

@@ -144,7 +144,8 @@ namespace Zenmelor.Utils {
         }
         
         void Add(Message msg) {
-            this.logMsgs.Add(msg);
+            lock (logMsgs)
+                this.logMsgs.Add(msg);
             try {
                 if ( (LogEntry_Appended != null) ) {
                     // Ejects an event that a new log entry was added

@@ -129,8 +129,13 @@ namespace Zenmelor.Protocols.XTP
 		/// <param name="e"></param>
 		private void Tmr_AckTimeout_Elapsed(object sender, ElapsedEventArgs e)
 		{
-			doLogEntry("ERROR:No ack for telegram " + lst_telegrams[0].PID + " received.", Status.Error, Error.Connection_Lost, Log.LogLevel.Normal);
-			lst_telegrams[0].Sent = false;
+			lock (lst_telegrams)
+			{
+				if (lst_telegrams.Count == 0)
+					return;
+				doLogEntry("ERROR:No ack for telegram " + lst_telegrams[0].PID + " received.", Status.Error, Error.Connection_Lost, Log.LogLevel.Normal);
+				lst_telegrams[0].Sent = false;
+			}
 			XTPRestart(false);
 		}
 		/// <summary>
@@ -209,8 +214,11 @@ namespace Zenmelor.Protocols.XTP
         {
 			//Stop thread.
 			b_stopXTP = true;
-			do { } while (thread_Send.IsAlive);
+			do { } while (thread_Send != null && thread_Send.IsAlive);
 			doLogEntry("INFO:Sending thread stopped.", Status.Complete, Error.None, Log.LogLevel.Normal);
+			//Stop the timers, the sending thread starts them again.
+			tmr_keepAlive.Stop();
+			tmr_ackTimeout.Stop();
 
 			//Stop the connection.
 			if (connection_tcp.IsConnected)
@@ -312,21 +320,24 @@ namespace Zenmelor.Protocols.XTP
 								//This is an ACK.
 								else
 								{
+									CXTPTelegram telegram;
+									lock (lst_telegrams)
+										telegram = lst_telegrams[0];
 									//Increase number of repeats.
-									lst_telegrams[0].Repeats = lst_telegrams[0].Repeats + 1;
+									telegram.Repeats = telegram.Repeats + 1;
 									//ACK
-									lst_telegrams[0].Ack = true;
+									telegram.Ack = true;
 									//Reset sent variable to re-transmit the telegram.
-									lst_telegrams[0].Sent = false;
+									telegram.Sent = false;
 
 									//Check maximum number of error repeats, if yes then close the connection.
-									if (lst_telegrams[0].Repeats > MAXREPEATS)
+									if (telegram.Repeats > MAXREPEATS)
 									{
-										lst_telegrams[0].Repeats = 0;
+										telegram.Repeats = 0;
 										//No ACK.
-										lst_telegrams[0].Ack = false;
+										telegram.Ack = false;
 										//No sent.
-										lst_telegrams[0].Sent = false;
+										telegram.Sent = false;
 										//Restart XTP protocol over TCP/IP again.
 										XTPRestart(false);
 									}
@@ -334,23 +345,26 @@ namespace Zenmelor.Protocols.XTP
 								break;
 							}
 
-							//Check for keep alive.
-							if (!b_isLastDataKeepAlive)
+							lock (lst_telegrams)
 							{
-								//Stop ACK timeout.
-								tmr_ackTimeout.Stop();
-								//Remove telegram from the list.
-								lst_telegrams.RemoveAt(0);
+								//Check for keep alive.
+								if (!b_isLastDataKeepAlive)
+								{
+									//Stop ACK timeout.
+									tmr_ackTimeout.Stop();
+									//Remove telegram from the list.
+									lst_telegrams.RemoveAt(0);
 
-								doLogEntry("DEBUG:Telegram " + i_pid1 + " complete.", Status.Complete, Error.None, Log.LogLevel.Debug);
+									doLogEntry("DEBUG:Telegram " + i_pid1 + " complete.", Status.Complete, Error.None, Log.LogLevel.Debug);
+								}
+								b_isLastDataKeepAlive = false;
+
+								//Reset or increase pid?!
+								if (i_pid1 == 9999)
+									i_pid1 = 1;
+								else
+									i_pid1 = i_pid1 + 1;
 							}
-							b_isLastDataKeepAlive = false;
-
-							//Reset or increase pid?!
-							if (i_pid1 == 9999)
-								i_pid1 = 1;
-							else
-								i_pid1 = i_pid1 + 1;
 							break;
 						}
 					//Received data. ==> We are not sending, so we only have to send an ACK to the other side.
@@ -453,6 +467,7 @@ namespace Zenmelor.Protocols.XTP
 			tmr_keepAlive.Start();
 			while (!b_stopXTP)
 			{
+				lock (lst_telegrams)
 				if (lst_telegrams.Count > 0)
 				{
 					if (lst_telegrams[0] != null && !lst_telegrams[0].Sent)
@@ -532,7 +547,7 @@ namespace Zenmelor.Protocols.XTP
 					{
 						s_dataType = "A";
 						s_dataLength = _sendData.Length.ToString("D4");
-						if (_sendData.Length > 0)
+						if (_sendData.Length == 0)
 							s_checkSum = "0000";
 						else
 							s_checkSum = string.Format("{0:d4}",Utils.Utils.ComputeCheckSum(Encoding.Default.GetBytes(_sendData)));
@@ -563,9 +578,14 @@ namespace Zenmelor.Protocols.XTP
 						s_dataLength = _sendData.Length.ToString("D4");
 						s_checkSum = string.Format("{0:d4}", Utils.Utils.ComputeCheckSum(Encoding.Default.GetBytes(_sendData)));
 
-						CXTPTelegram sendTelegram = new CXTPTelegram(s_destination + s_origin + s_dataType + CHANNEL + string.Format("{0:d4}", _pid)
-							+ s_dataLength + s_checkSum + _error + RESERVED + _sendData, i_pid1);
-						lst_telegrams.Add(sendTelegram);
+						lock (lst_telegrams)
+						{
+							//Telegrams waiting for their ACK take the packet numbers before this one.
+							_pid = (i_pid1 + lst_telegrams.Count - 1) % 9999 + 1;
+							CXTPTelegram sendTelegram = new CXTPTelegram(s_destination + s_origin + s_dataType + CHANNEL + string.Format("{0:d4}", _pid)
+								+ s_dataLength + s_checkSum + _error + RESERVED + _sendData, _pid);
+							lst_telegrams.Add(sendTelegram);
+						}
 						break;
 					}
 				case XTPDataType.EVENT:
@@ -591,7 +611,8 @@ namespace Zenmelor.Protocols.XTP
 			doLogEntry("INFO:XTP protocol restart...",Status.Complete, Error.Connection_ReConnect, Log.LogLevel.Normal);
 			StopXTPProtocol();
 			if (_clearTelegrams)
-				lst_telegrams.Clear();
+				lock (lst_telegrams)
+					lst_telegrams.Clear();
 			StartXTPProtocol(connection_info.IPAddress, connection_info.Port, connection_info.Hostname);
 			if (this.XTPRestarted != null)
 				this.XTPRestarted(this, new EventArgs());
@@ -621,6 +642,7 @@ namespace Zenmelor.Protocols.XTP
 		/// <param name="_option">Option must be defined from the command.</param>
 		private void Reset(string _option)
 		{
+			lock (lst_telegrams)
 			switch (_option)
 			{
 				case "PID":

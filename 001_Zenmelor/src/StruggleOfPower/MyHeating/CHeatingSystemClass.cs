@@ -64,6 +64,7 @@ namespace Zenmelor.SeeQ
             EComponentFunction e_DataFunction;
             IComponent component;
             ISensor Sensor;
+            this.xmlSchemaError = false;
 
             try
             {

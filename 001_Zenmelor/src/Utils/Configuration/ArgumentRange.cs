@@ -57,14 +57,16 @@ namespace Zenmelor.Utils.Configuration {
                         this.Items.Add(new ArgumentRangeListItem(xeEntry.ToString(), argType));
                     }
                 } else {
-                    if (Regex.IsMatch(info, "\\w+\\s*,\\w+\\s*", RegexOptions.IgnoreCase)) {
+                    // the text of the range element
+                    info = Regex.Replace(info, "<[^>]*>", "");
+                    if (Regex.IsMatch(info, "\\w+\\s*,\\s*\\w+", RegexOptions.IgnoreCase)) {
                         // seems to be a comma separated list, so normal or named range
                         switch (argType) {
                             // if this is a string-based type, that definitely does not yet exist, or a character based type -> entries
                             case "System.String":
                                 foreach (string s in info.Split(new char[] {
                                             ','}, StringSplitOptions.RemoveEmptyEntries)) {
-                                    this.Items.Add(new ArgumentRangeListItem(s, argType));
+                                    this.Items.Add(new ArgumentRangeListItem(s.Trim(), argType));
                                 }
                                 return;
                             case "System.Double":

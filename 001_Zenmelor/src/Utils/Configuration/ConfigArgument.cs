@@ -46,22 +46,22 @@ namespace Zenmelor.Utils.Configuration {
                                         this.argvalue = Convert.ToString(value);
                                         return;
                                     case "System.Boolean":
-                                        if ( (value != (object)"") ) {
+                                        if ( ((value as string) != "") ) {
                                             this.argvalue = Convert.ToBoolean(value);
                                         }
                                         return;
                                     case "System.Double":
-                                        if ( (value != (object)"") ) {
+                                        if ( ((value as string) != "") ) {
                                             this.argvalue = Convert.ToDouble(value, new CultureInfo("en-US"));
                                         }
                                         return;
                                     case "System.Decimal":
-                                        if ( (value != (object)"") ) {
+                                        if ( ((value as string) != "") ) {
                                             this.argvalue = Convert.ToDecimal(value, new CultureInfo("en-US"));
                                         }
                                         return;
                                     case "System.Int32":
-                                        if ( (value != (object)"") ) {
+                                        if ( ((value as string) != "") ) {
                                             this.argvalue = Convert.ToInt32(value, new CultureInfo("en-US"));
                                         }
                                         return;
@@ -77,22 +77,22 @@ namespace Zenmelor.Utils.Configuration {
                             this.argvalue = Convert.ToString(value);
                             break;
                         case "System.Boolean":
-                            if ( (value != (object)"") ) {
+                            if ( ((value as string) != "") ) {
                                 this.argvalue = Convert.ToBoolean(value);
                             }
                             break;
                         case "System.Double":
-                            if ( (value != (object)"") ) {
+                            if ( ((value as string) != "") ) {
                                 this.argvalue = Convert.ToDouble(value, new CultureInfo("en-US"));
                             }
                             break;
                         case "System.Decimal":
-                            if ( (value != (object)"") ) {
+                            if ( ((value as string) != "") ) {
                                 this.argvalue = Convert.ToDecimal(value, new CultureInfo("en-US"));
                             }
                             break;
                         case "System.Int32":
-                            if ( (value != (object)"") ) {
+                            if ( ((value as string) != "") ) {
                                 this.argvalue = Convert.ToInt32(value, new CultureInfo("en-US"));
                             }
                             break;
@@ -134,6 +134,7 @@ namespace Zenmelor.Utils.Configuration {
         
         public ConfigArgument(Object arg, string type, ArgumentInfo info) {
             this.Type = type;
+            this.argumentType = "";
             this.Value = arg;
             this.Info = info;
         }

@@ -111,7 +111,8 @@ namespace Zenmelor.Communication
                     }
                     if (connected)
                     {
-                        tcpClient.Connect(endPoint);
+                        try { tcpClient.Connect(endPoint); }
+                        catch { }
                     }
                 }
                 if (tcpClient != null && tcpClient.Connected)
@@ -492,8 +493,8 @@ namespace Zenmelor.Communication
                     if (_timeout == 0)//close now - throws an exception if not connected anymore!!!
                     {
                         socket.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.DontLinger, true);
-                        socket.Close(0);
                         socket.Disconnect(reuseSocket);
+                        socket.Close(0);
                         if (!isServer)
                         {
                             tcpClient.Close();
@@ -604,7 +605,7 @@ namespace Zenmelor.Communication
                                 {
                                     try
                                     {
-                                        if (DataReceived != null)
+                                        if (DataReceived != null && rasync.Count > 0)
                                         {
                                             byte[] b = new byte[rasync.Count];
                                             rasync.DequeueBlock(b);
@@ -677,7 +678,8 @@ namespace Zenmelor.Communication
                 }
                 catch
                 {
-                    StatusChanged(this, new ConnectionStatusEventArgs(ConnectionState.LostConnection, new Message(Status.Error, "Lost connection!", Error.Connection_Lost)));
+                    if (StatusChanged != null)
+                        StatusChanged(this, new ConnectionStatusEventArgs(ConnectionState.LostConnection, new Message(Status.Error, "Lost connection!", Error.Connection_Lost)));
                 }
             }
         }
@@ -743,11 +745,13 @@ namespace Zenmelor.Communication
                                                         sendData = false;
                                                 }
                                             }
+                                            else//the rest of the EOT is not received yet
+                                                sendData = false;
                                             if (sendData)
                                             {
                                                 try
                                                 {
-                                                    byte[] data = new byte[i];
+                                                    byte[] data = new byte[start];
                                                     for (int j = 0; j < data.Length; j++)
                                                     {
                                                         data[j] = buffer[j];
@@ -768,6 +772,16 @@ namespace Zenmelor.Communication
                                                 {
                                                 }
                                             }
+                                        }
+                                    }
+                                    if (stringlength == buffer.Length)//buffer full without EOT, so hand it on as it is
+                                    {
+                                        byte[] data = buffer;
+                                        buffer = new byte[settings.ReceiveBufferSize];
+                                        stringlength = 0;
+                                        if (DataReceived != null)
+                                        {
+                                            DataReceived(this, new DataEventArgs(data, EncodingUtils.GetEncoding().GetString(data)));
                                         }
                                     }
                                 }
@@ -844,7 +858,8 @@ namespace Zenmelor.Communication
             }
             catch
             {
-                StatusChanged(this, new ConnectionStatusEventArgs(ConnectionState.LostConnection, new Message(Status.Error, "Lost connection!", Error.Connection_Lost)));
+                if (StatusChanged != null)
+                    StatusChanged(this, new ConnectionStatusEventArgs(ConnectionState.LostConnection, new Message(Status.Error, "Lost connection!", Error.Connection_Lost)));
             }
         }
         #endregion

@@ -386,7 +386,7 @@ namespace Zenmelor.Data
                     result = 5;
                     break;
                 case Measuring_Unit_Length.inch:
-                    result = 2;
+                    result = 4;
                     break;
             }
 

@@ -128,6 +128,8 @@ namespace Zenmelor.Devices
         {
             Active_Profile = profile;
             Trigger_StatusChanged(this, new DeviceStatusEventArgs(SerialNumber, DeviceEvent.Profile_Changed, profile.ToString(), Error.None, new object[] { profile }));
+            if (save)
+                return Save_Settings();
             return new Message(Status.Complete, "Active profile: " + profile, Error.None);
         }
 

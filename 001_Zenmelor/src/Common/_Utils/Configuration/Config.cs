@@ -66,7 +66,8 @@ namespace Zenmelor.Utils.Configuration
                     foreach (String name in names)
                         if (Regex.IsMatch(name, settingsName, RegexOptions.IgnoreCase | RegexOptions.Compiled))
                         {
-                            cfg = new Config(filename, XDocument.Load(assembly.GetManifestResourceStream(name)));
+                            using (Stream stream = assembly.GetManifestResourceStream(name))
+                                cfg = new Config(filename, XDocument.Load(stream));
                             found = true;
                             break;
                         }
@@ -97,7 +98,7 @@ namespace Zenmelor.Utils.Configuration
                     }
                     catch (Exception e)
                     {
-                        return null;
+                        return cfg;
                     }
                 }
                 else

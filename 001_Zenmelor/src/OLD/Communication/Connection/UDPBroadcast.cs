@@ -226,6 +226,7 @@ namespace Zenmelor.Communication
 
                     Timer timeout = new Timer(800);
                     timeout.Elapsed += new ElapsedEventHandler(timeout_Elapsed);
+                    timeout.Elapsed += (sender, e) => udpclient.Close();   // also when a later broadcast made new clients
 
                     clients.Add(timeout, udpclient);
                     timeout.Start();

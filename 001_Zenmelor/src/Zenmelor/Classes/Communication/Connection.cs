@@ -91,6 +91,7 @@ namespace Zenmelor.Communication
                 }
             }
             catch (Exception) { }
+            finally { p.Dispose(); }
             return false;
         }
 

@@ -126,6 +126,7 @@ namespace Zenmelor.Communication.FileTransfer
             {
                 _files.Clear();
             }
+            activeTransfer = "";
             queueStatus = Status_FileQueue.Active;
         }
 
@@ -241,6 +242,12 @@ namespace Zenmelor.Communication.FileTransfer
                 statusTimer.Stop();
             }
             statusTimer.Start();
+            if (t_Runtime == null)
+            {
+                t_Runtime = new System.Timers.Timer(1000);
+                t_Runtime.Elapsed += T_Runtime_Elapsed;
+                t_Runtime.Start();
+            }
             queueStatus = Status_FileQueue.Active;
         }
 
@@ -287,7 +294,7 @@ namespace Zenmelor.Communication.FileTransfer
                     switch (queueStatus)
                     {
                         case Status_FileQueue.Active: //Filetransferqueue is active
-                            if (activeTransfer == "" && transferThread == null)
+                            if (activeTransfer == "" && (transferThread == null || !transferThread.IsAlive))
                             {
                                 if (Files.Count > 0)
                                 {
@@ -701,7 +708,7 @@ namespace Zenmelor.Communication.FileTransfer
             {
                 foreach (var dir_Content in result.SubDirectories)
                 {
-                    this.MoveDirectory(serialNumber, port_dest, port_reply, dir_Content.Root, dir_Content.Directory, targetDirectory + "/" + dir_Content.Directory);
+                    this.MoveDirectory(serialNumber, port_dest, port_reply, root, directory + "/" + dir_Content.Directory, targetDirectory + "/" + dir_Content.Directory);
                 }
 
                 foreach (var file in result.Files)
@@ -734,7 +741,7 @@ namespace Zenmelor.Communication.FileTransfer
                 {
                     if (!excludedDirectories.Contains(dir_Content.Directory.ToUpper()))
                     {
-                        CopyDirectory(serialNumber, port_dest, port_reply, dir_Content.Root, dir_Content.Directory, targetDirectory + "/" + dir_Content.Directory, excludedDirectories);
+                        CopyDirectory(serialNumber, port_dest, port_reply, root, directory + "/" + dir_Content.Directory, targetDirectory + "/" + dir_Content.Directory, excludedDirectories);
                     }
                 }
 
@@ -795,7 +802,7 @@ namespace Zenmelor.Communication.FileTransfer
             {
                 foreach (var dir_Content in result.SubDirectories)
                 {
-                    RemoveDirectory(serialNumber, port_dest, port_reply, dir_Content.Root + "/" + directory, dir_Content.Directory);
+                    RemoveDirectory(serialNumber, port_dest, port_reply, dir_Content.Root, dir_Content.Directory);
                 }
 
                 foreach (var file in result.Files)
@@ -914,15 +921,15 @@ namespace Zenmelor.Communication.FileTransfer
                                 //13.10.2014 15:12:22 -RA--        323 COMPILE.ERR
 
                                 string[] temp = data.Text.Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
-                                if (temp.Length == 4)
+                                if (temp.Length == 4 || temp.Length == 5)
                                 {
                                     try
                                     {
                                         int _size = 0;
-                                        if (int.TryParse(temp[2], out _size))
+                                        if (int.TryParse(temp[temp.Length - 2], out _size))
                                         {
                                             /* File */
-                                            File file = new File(serialNumber, port_dest, port_reply, result.FullPath, temp[3], _size, false);
+                                            File file = new File(serialNumber, port_dest, port_reply, result.FullPath, temp[temp.Length - 1], _size, false);
                                             try
                                             {
                                                 file.Created = DateTime.ParseExact(temp[0] + " " + temp[1], "dd.MM.yyyy HH:mm:ss", null);
@@ -941,7 +948,7 @@ namespace Zenmelor.Communication.FileTransfer
                                         else
                                         {
                                             /* Directory */
-                                            DirectoryInfo subDirectory = new DirectoryInfo(root, temp[3], new Message(Status.Complete, "", Error.None), new List<DirectoryInfo>(), new List<File>());
+                                            DirectoryInfo subDirectory = new DirectoryInfo(result.FullPath, temp[temp.Length - 1], new Message(Status.Complete, "", Error.None), new List<DirectoryInfo>(), new List<File>());
                                             subdirectories.Add(subDirectory);
                                         }
                                         endTimestamp = runtime + response_Timeout;
@@ -1248,7 +1255,6 @@ namespace Zenmelor.Communication.FileTransfer
             {
                 //Retry uploading file
                 activeTransfer = "";
-                transferThread = null;
                 queueStatus = Status_FileQueue.Active;
                 return true;
             }
@@ -1270,7 +1276,6 @@ namespace Zenmelor.Communication.FileTransfer
                     Files.RemoveAt(0);
                 }
                 activeTransfer = "";
-                transferThread = null;
                 queueStatus = Status_FileQueue.Active;
                 return true;
             }
@@ -1292,7 +1297,6 @@ namespace Zenmelor.Communication.FileTransfer
                     //Skip file
                     Files.Remove(activeTransfer);
                     activeTransfer = "";
-                    transferThread = null;
                     return true;
                 }
                 else
@@ -1478,7 +1482,7 @@ namespace Zenmelor.Communication.FileTransfer
                                     try
                                     {
                                         var fileName = match.Groups[2].Value;
-                                        if(Regex.IsMatch(fileName, file.FullName, RegexOptions.IgnoreCase | RegexOptions.Compiled))
+                                        if(Regex.IsMatch(fileName, Regex.Escape(file.FullName), RegexOptions.IgnoreCase | RegexOptions.Compiled))
                                         {
                                             //Init Upload
                                             upload = new Upload(file, Convert.ToInt32(match.Groups[1].Value), Convert.ToInt32(match.Groups[3].Value));
@@ -1757,7 +1761,7 @@ namespace Zenmelor.Communication.FileTransfer
                                     try
                                     {
                                         var fileName = match.Groups[2].Value;
-                                        if(Regex.IsMatch(fileName, file.FullName, RegexOptions.IgnoreCase | RegexOptions.Compiled))
+                                        if(Regex.IsMatch(fileName, Regex.Escape(file.FullName), RegexOptions.IgnoreCase | RegexOptions.Compiled))
                                         {
                                             //Init Download
                                             download = new Download(file, Convert.ToInt32(match.Groups[1].Value), file.Size);

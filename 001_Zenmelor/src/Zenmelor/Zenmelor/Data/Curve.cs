@@ -468,7 +468,7 @@ namespace Zenmelor.Data
 
             public bool Set_Data(CurveDataType type, double value)
             {
-                bool result = false;
+                bool result = true;
 
 
                 switch (type)
@@ -507,6 +507,7 @@ namespace Zenmelor.Data
                         this.click = value;
                         break;                    
                     default:
+                        result = false;
                         break;
                 }
 
@@ -799,11 +800,11 @@ namespace Zenmelor.Data
 
             if (this.selected_X_Axis == null)
             {
-                this.selected_X_Axis = dataPoint.Data.Keys.First();
+                this.selected_X_Axis = dataPoint.Data.Keys.FirstOrDefault();
             }
             if (this.selected_Y_Axis == null)
             {
-                this.selected_Y_Axis = dataPoint.Data.Keys.First();
+                this.selected_Y_Axis = dataPoint.Data.Keys.FirstOrDefault();
             }
 
             if (this.selected_X_Axis_Error == null)
@@ -940,7 +941,7 @@ namespace Zenmelor.Data
                     }
                     if (!added)
                     {
-                        for (int i = sorted.Count - 1; i >= 0; i--)
+                        for (int i = 0; i < sorted.Count; i++)
                         {
                             if (dataPoint.Data.ContainsKey(dataKey) && sorted[i].Data.ContainsKey(dataKey))
                             {
@@ -1004,7 +1005,7 @@ namespace Zenmelor.Data
                     {
                         if (!dataLines.ContainsKey(key))
                         {
-                            dataLines.Add(key, new List<string>());
+                            dataLines.Add(key, Enumerable.Repeat("", dataLines.Count > 0 ? dataLines.Values.First().Count : 0).ToList());
                         }
                     }
                     foreach (string key in dataLines.Keys)
