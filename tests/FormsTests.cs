@@ -193,7 +193,24 @@ namespace Tests
             Pump(() => atDevice.Count > 0);
             Assert.Equal(new[] { "PMC#01>>?VERSION" }, atDevice);
             console.Close();
+            foreach (string handler in new[] { "DataReceived", "DataSend", "StatusChanged" })   // the closed console no longer listens
+                Assert.Null(typeof(Connection).GetField(handler, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(connection));
             connection.Disconnect();
+        }
+
+        [Fact]
+        public void Argument_editor_resets_a_colour_to_its_default_and_reports_the_change()
+        {
+            Config config = new Config("", System.Xml.Linq.XDocument.Parse("<ROOT><version>v1.0.0.0</version><CONFIG><LED><COLOR><PARAM index=\"0\" name=\"colour\">" +
+                "<value profile=\"1\">-65536</value><argType>System.Int32</argType><default>-16776961</default><range><min>0</min><max>0</max><step>1</step></range><format>%c</format></PARAM></COLOR></LED></CONFIG></ROOT>"));
+            ConfigOption colour = config.Get_ConfigOption("LED", "COLOR", 1);
+            Config_Edit_Argument_UI ui = new Config_Edit_Argument_UI(colour, 0);
+            int changes = 0;
+            ui.ValueChanged += (option, argument, index) => changes++;
+            Find<Button>(ui, "but_Default").PerformClick();
+            Assert.Equal(-16776961, colour.Arguments[0].Value);
+            Assert.True(colour.ArgumentsChanged);
+            Assert.Equal(1, changes);
         }
     
         /// <summary>

@@ -113,6 +113,8 @@ namespace Zenmelor.Utils.UserInterfaces
         private void cb_ConnectionType_SelectedIndexChanged(object sender, EventArgs e)
         {
             sc_Connection.Panel2.Controls.Clear();
+            if (conSerial != null) conSerial.Dispose();
+            if (conTCPIP != null) conTCPIP.Dispose();
             conSerial = null;
             conTCPIP = null;
 
@@ -218,7 +220,7 @@ namespace Zenmelor.Utils.UserInterfaces
                         but_Console.Enabled = true;
                         try
                         {
-                            connectionConsole.Close();
+                            connectionConsole.Invoke((MethodInvoker)connectionConsole.Close);
                         }
                         catch { }
                         connectionConsole = null;

@@ -482,7 +482,7 @@ namespace Zenmelor.Utils.UserInterfaces
                             Thread.Sleep(50);
                     }
                     // Belegten Speicher aufheben
-                    dataToDisplay.Clear();
+                    lock (dataToDisplay) dataToDisplay.Clear();
                 });
             t_DisplayData.IsBackground = true;
             t_DisplayData.Name = "ComConsole";
@@ -636,7 +636,7 @@ namespace Zenmelor.Utils.UserInterfaces
                         if (Regex.IsMatch(e.Header.Source, this.sn, RegexOptions.IgnoreCase | RegexOptions.Compiled) ||
                             Regex.IsMatch(e.Header.Destination, this.sn, RegexOptions.IgnoreCase | RegexOptions.Compiled))
                         {
-                            dataToDisplay.Add(e);
+                            lock (dataToDisplay) dataToDisplay.Add(e);
 
                             if (byteMode)
                             {
@@ -651,7 +651,7 @@ namespace Zenmelor.Utils.UserInterfaces
                 }
                 else
                 {
-                    dataToDisplay.Add(e);
+                    lock (dataToDisplay) dataToDisplay.Add(e);
                     if (byteMode)
                     {
                         AppendLog(BitConverter.ToString(e.RawBytes), e.Created);
@@ -847,7 +847,7 @@ namespace Zenmelor.Utils.UserInterfaces
                         if(Regex.IsMatch(e.Header.Source, this.sn, RegexOptions.IgnoreCase | RegexOptions.Compiled) ||
                             Regex.IsMatch(e.Header.Destination, this.sn, RegexOptions.IgnoreCase | RegexOptions.Compiled))
                         {
-                            dataToDisplay.Add(e);
+                            lock (dataToDisplay) dataToDisplay.Add(e);
 
                             if (byteMode)
                             {
@@ -861,7 +861,7 @@ namespace Zenmelor.Utils.UserInterfaces
                 }
                 else
                 {
-                    dataToDisplay.Add(e);
+                    lock (dataToDisplay) dataToDisplay.Add(e);
                     if (byteMode)
                     {
                         AppendLog(BitConverter.ToString(e.RawBytes), e.Created);
@@ -1001,6 +1001,12 @@ namespace Zenmelor.Utils.UserInterfaces
         /// <param name="disposing">true if managed resources should be disposed; otherwise, false.</param>
         protected override void Dispose( bool disposing )
         {
+            if (disposing && con != null)
+            {
+                con.StatusChanged -= con_StatusChanged;
+                con.DataReceived -= con_DataReceived;
+                con.DataSend -= con_DataSend;
+            }
             if( disposing && ( components != null ) ) 
             {
                 components.Dispose();

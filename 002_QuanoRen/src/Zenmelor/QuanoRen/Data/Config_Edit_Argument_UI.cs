@@ -132,7 +132,9 @@ namespace Zenmelor.QuanoRen.Data
                         cb2.ValueMember = nameof(KeyValuePair<string, string>.Value);
                         cb2.SelectedIndexChanged += Cb_SelectedIndexChanged;
 
+                        bool argumentsChanged = Option.ArgumentsChanged;
                         cb2.SelectedIndex = Argument.Find_RangeItemIndex();
+                        Option.ArgumentsChanged = argumentsChanged;   // showing the value is no edit
                     }
                     valueCtrl = cb2;
                     break;
@@ -252,6 +254,10 @@ namespace Zenmelor.QuanoRen.Data
 
                 case ArgumentFormatType.Color:
                     ((Button)valueCtrl).BackColor = Color.FromArgb((int)Argument.Info.Default_Value);
+                    Argument.Value = Argument.Info.Default_Value;
+                    Option.ArgumentsChanged = true;
+                    if (ValueChanged != null)
+                        ValueChanged.Invoke(Option, Argument, Index);
                     break;
 
                 case ArgumentFormatType.List:
