@@ -102,6 +102,41 @@ namespace Tests
             Assert.Equal(Key.Key_Type.Empty, pmc.Get_Key_Layer_Configuration(0)[0].Type);
         }
 
+        static Key Bytes(params byte[] pressed)
+        {
+            return new Key(new List<byte>(), new List<byte>(pressed), new List<byte>(), false);
+        }
+
+        static string Through_Bytes(string text)
+        {
+            Key key = new Key(new List<byte>(), new List<byte>(), new List<byte>(), false) { Type = Key.Key_Type.Text, Text = text };
+            return Bytes(key.Get_KeyPressed_Bytes().ToArray()).Text;
+        }
+
+        [Fact]
+        public void Key_text_keeps_modifiers_swapped_letters_unicode_and_modifier_sequences_through_its_bytes()
+        {
+            Assert.Equal("A", Bytes(0xE1, 0x04).Text);   // the left shift key as modifier code
+            Assert.Equal("Zy", Through_Bytes("Zy"));
+            Assert.Equal("{UNICODE_00e4}", Through_Bytes("{UNICODE_00e4}"));
+            string ctrlF5 = "{USB_KEYCODE_LEFTCTRL}{KEYCODE_F5}{USB_KEYCODE_LEFTCTRL}";
+            Assert.Equal(ctrlF5, Through_Bytes(ctrlF5));
+            Assert.Equal(new List<byte> { 0x01, 0x04 }, Bytes(0x01, 0x04).Get_KeyPressed_Bytes());   // ctrl + a
+            string sequence = "{KEYMODSEQ_ON}{USB_KEYCODE_LEFTSHIFT}a{USB_KEYCODE_LEFTCTRL}b{USB_KEYCODE_LEFTCTRL}{USB_KEYCODE_LEFTSHIFT}{KEYMODSEQ_OFF}";
+            Assert.Equal(sequence, Through_Bytes(sequence));
+        }
+
+        [Fact]
+        public void Device_log_entry_of_the_afternoon_keeps_its_time()
+        {
+            USB_PMC pmc = new USB_PMC(null, 0);
+            pmc.Error_Log.Level = Zenmelor.Utils.Log.LogLevel.Debug;
+            string line = "FS000000#01>>HOST#FF 3 7 01.02.2020 13:14:15 Overload";
+            pmc.Communication_Data_Interpreter(null, new DataEventArgs(System.Text.Encoding.ASCII.GetBytes(line), line, Connection.Match_Receive_Header(line)));
+            Assert.Equal(Status.Complete, pmc.Error_Log.Last().Status);
+            Assert.Equal(new DateTime(2020, 2, 1, 13, 14, 15), pmc.Error_Log.Last().Creation_DateTime);
+        }
+
         [Fact]
         public void LEDs_written_read_back()
         {

@@ -291,7 +291,8 @@ namespace Zenmelor.Devices.USB_PMC.Components
                                             if ((match = Regex.Match( temp, @"^KEYCODE_([\w\W]+)", RegexOptions.IgnoreCase | RegexOptions.Compiled )).Success)
                                             {
                                                 if (Enum.TryParse( match.Groups[1].Value, out Forms.Keys key ))
-                                                    if (Convert_To_USB_Scancode( key, out Scancode scan ))
+                                                    if (Convert_To_USB_Scancode( key, out Scancode scan ) ||
+                                                        (key >= Forms.Keys.A && key <= Forms.Keys.Z && Convert_To_USB_Scancode( char.ToLower( (char)key ), out scan )))
                                                 {
                                                     if (multi_sequence)
                                                     {
@@ -299,7 +300,8 @@ namespace Zenmelor.Devices.USB_PMC.Components
                                                         list.Add( (byte)PMC_Buffer_Type.Start_SequenceMult );
                                                         list.Add( Get_Modifier_Byte( modifiers ) );
                                                     }
-                                                    list.Add( scan.Modifier );
+                                                    // Outside a sequence the key carries the modifiers around it
+                                                    list.Add( multi_sequence ? scan.Modifier : (byte)(scan.Modifier | Get_Modifier_Byte( modifiers )) );
                                                     list.Add( (byte)scan.USB_Scancode );
                                                 }
                                             }
@@ -626,10 +628,14 @@ namespace Zenmelor.Devices.USB_PMC.Components
                 case 85:
                 case 86:
                 case 87:
-                case 88:
-                case 89:
-                case 90: // 'A' => 'Z';
+                case 88:    // 'A' => 'X';
                     sc = new Scancode( (byte)PMC_Modifier_Code.USB_KEYCODE_LEFTSHIFT, (byte)(((byte)USB_Scancode.USB_KEYCODE_A) + (byte)((UInt32)c - 65)) );
+                    break;
+                case 89:
+                    sc = new Scancode( (byte)PMC_Modifier_Code.USB_KEYCODE_LEFTSHIFT, (byte)USB_Scancode.USB_KEYCODE_Z );
+                    break;
+                case 90:
+                    sc = new Scancode( (byte)PMC_Modifier_Code.USB_KEYCODE_LEFTSHIFT, (byte)USB_Scancode.USB_KEYCODE_Y );
                     break;
                 case 91:
                     sc = new Scancode( (byte)PMC_Modifier_Code.USB_KEYCODE_RIGHTALT, (byte)USB_Scancode.USB_KEYCODE_8 );
@@ -1171,13 +1177,14 @@ namespace Zenmelor.Devices.USB_PMC.Components
                 keyboardState[(int)Forms.Keys.ControlKey] = 0xFF;
                 keyboardState[(int)Forms.Keys.Menu] = 0xFF;
             }
+            if (alt) keyboardState[(int)Forms.Keys.Menu] = 0xFF;
             if (rGUI) keyboardState[(int)Forms.Keys.Menu] = 0xFF;
             if (lGUI) keyboardState[(int)Forms.Keys.Menu] = 0xFF;
 
             Int32 retval = ToUnicode( (uint)keys, (uint)0, keyboardState, writeTo, 256, 0 );
 
             String value = writeTo.ToString();
-            if (retval == 0 || value == "")
+            if (retval == 0 || value == "" || (Char.IsControl( value[0] ) && !Convert_To_USB_Scancode( value[0], out Scancode none )))
             {
                 try
                 {
@@ -1283,10 +1290,15 @@ namespace Zenmelor.Devices.USB_PMC.Components
                         }
                         else
                         {
+                            // Modifiers released and pressed since the last character, in their place among the characters
                             List<PMC_Modifier_Code> modifiers = Get_Modifier_List( (byte)scancodes[i].USB_Scancode );
-                            foreach (var code in Get_Modifier_List( last_keymodifier ))
+                            List<PMC_Modifier_Code> last_modifiers = Get_Modifier_List( last_keymodifier );
+                            foreach (var code in last_modifiers)
                                 if (!modifiers.Contains( code ))
-                                    temp += string.Format( "{{{0}}}", code );
+                                    keymodseq_temp += string.Format( "{{{0}}}", code );
+                            foreach (var code in modifiers)
+                                if (!last_modifiers.Contains( code ))
+                                    keymodseq_temp += string.Format( "{{{0}}}", code );
                             last_keymodifier = (byte)scancodes[i].USB_Scancode;
                         }
                         continue;
@@ -1331,9 +1343,9 @@ namespace Zenmelor.Devices.USB_PMC.Components
                     else if (logging_unicode)
                     {
                         Forms.Keys key = Forms.Keys.None;
-                        if (Convert_To_Keys( scancodes[i].USB_Scancode, out key ))
-                            unicode_text += Convert_Keys_ToChar( key, false, false, false, false, false, false, false, false );
                         if (Convert_To_Keys( (USB_Scancode)scancodes[i].Modifier, out key ))
+                            unicode_text += Convert_Keys_ToChar( key, false, false, false, false, false, false, false, false );
+                        if (Convert_To_Keys( scancodes[i].USB_Scancode, out key ))
                             unicode_text += Convert_Keys_ToChar( key, false, false, false, false, false, false, false, false );
                     }
                     // Modifier key sequence
@@ -1355,14 +1367,14 @@ namespace Zenmelor.Devices.USB_PMC.Components
                             if ((scancodes[i].Modifier & 0xF0) == 0xE0)
                             {
                                 temp += Convert_Keys_ToChar( key,
-                                    rctrl: ( scancodes[i].Modifier & 0xE4 ) == 0xE4,
-                                    lctrl: ( scancodes[i].Modifier & 0xE0 ) == 0xE0,
-                                    rshift: ( scancodes[i].Modifier & 0xE5 ) == 0xE5,
-                                    lshift: ( scancodes[i].Modifier & 0xE1 ) == 0xE1,
-                                    altGr: ( scancodes[i].Modifier & 0xE6 ) == 0xE6,
-                                    alt: ( scancodes[i].Modifier & 0xE2 ) == 0xE2,
-                                    rGUI: ( scancodes[i].Modifier & 0xE7 ) == 0xE7,
-                                    lGUI: ( scancodes[i].Modifier & 0xE3 ) == 0xE3 );
+                                    rctrl: scancodes[i].Modifier == 0xE4,
+                                    lctrl: scancodes[i].Modifier == 0xE0,
+                                    rshift: scancodes[i].Modifier == 0xE5,
+                                    lshift: scancodes[i].Modifier == 0xE1,
+                                    altGr: scancodes[i].Modifier == 0xE6,
+                                    alt: scancodes[i].Modifier == 0xE2,
+                                    rGUI: scancodes[i].Modifier == 0xE7,
+                                    lGUI: scancodes[i].Modifier == 0xE3 );
                             }
                             // Modifiers exist in the first four bits in the scancode packet
                             else

@@ -132,7 +132,8 @@ namespace Zenmelor.Devices
 			void Device_Removed()
 			{
 				HIDdevice.MonitorDeviceEvents = false;
-				Removed();
+				if (Removed != null)
+					Removed();
 			}
 
             #endregion
@@ -726,7 +727,7 @@ namespace Zenmelor.Devices
 				if (match.Success) {
 					Message msg;
 					try {
-						DateTime timestamp = DateTime.ParseExact(match.Groups[3].Value.ToString() + " " + match.Groups[4].Value.ToString(), "dd.MM.yyyy hh:mm:ss", CultureInfo.InvariantCulture);
+						DateTime timestamp = DateTime.ParseExact(match.Groups[3].Value.ToString() + " " + match.Groups[4].Value.ToString(), "dd.MM.yyyy HH:mm:ss", CultureInfo.InvariantCulture);
 						msg = new Message(Status.Complete, match.Groups[1].Value.ToString() + " " + match.Groups[2].Value.ToString() + " " + match.Groups[5].Value.ToString(), Error.None, timestamp);
 						Error_Log.NewLogEntry(msg, Log.LogLevel.Debug);
 					} catch {
@@ -1679,7 +1680,7 @@ namespace Zenmelor.Devices
                 int value_Part = (int)((100 / key_Max) + 1);
                 #endregion
 
-                int key_Err = 0;
+                int key_Err = -1;
                 for (int key = 0; key < key_Max; key++) {
                     if (key < keys.Count) {
                         if (Set_Key_Config(layer, (byte)key, keys[key]).Status != Status.Complete) {
@@ -1705,7 +1706,7 @@ namespace Zenmelor.Devices
                 }
                 #endregion
 
-                if (key_Err > 0) {
+                if (key_Err >= 0) {
                     ret_Msg = new Message(Status.Busy, string.Format("Error uploading key: {0}", key_Err), Error.Write_Failed);
                 } else {
                     if (Save_Layer(layer).Status == Status.Complete) {
@@ -1840,6 +1841,7 @@ namespace Zenmelor.Devices
 					int retries = 5;
 					int timeout = 5;
 					while (retries >= 0) {
+						timeout = 5;
 						if (HIDdevice.WriteFeatureData(command)) {
 							while ((timeout > 0) && (rpd[1] == 0)) {
 								ret = HIDdevice.ReadFeatureData(out rpd);

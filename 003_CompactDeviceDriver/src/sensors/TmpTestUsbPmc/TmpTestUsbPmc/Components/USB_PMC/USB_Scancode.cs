@@ -709,9 +709,9 @@ namespace Zenmelor.Devices.USB_PMC.Components
         USB_KEYCODE_F22 = 0x71,
             
         /// <summary>
-        /// "0x72", "A{F23}", "0x72", "", "0x6e" Keyboard F23
+        /// "0x72", "{F23}", "0x72", "", "0x6e" Keyboard F23
         /// </summary>
-        [Display(Name = "0x72", Description = "A{F23}")]
+        [Display(Name = "0x72", Description = "{F23}")]
         USB_KEYCODE_F23 = 0x72,
 
         /// <summary>
