@@ -248,6 +248,15 @@ namespace Tests
             Assert.Equal(4, DeviceUI.LEDs[2].KeyID);
             Assert.Equal("1000", DeviceUI.ActiveDevice.Configuration.Get_ConfigOption_Value("KEYPAD", "DELAY", 0, 1));
 
+            // a file of settings alone
+            System.Xml.Linq.XDocument settingsOnly = System.Xml.Linq.XDocument.Load(file);
+            settingsOnly.Root.Element("KEYLAYERS").Remove();
+            settingsOnly.Save(file);
+            DeviceUI.ActiveDevice.Configuration.Set_ConfigOption_Value("KEYPAD", "DELAY", 0, 1, "150");
+            answers.Enqueue(DialogResult.No);
+            Assert.True(DeviceUI.Load_Configuration(file));
+            Assert.Equal("1000", DeviceUI.ActiveDevice.Configuration.Get_ConfigOption_Value("KEYPAD", "DELAY", 0, 1));
+
             File.WriteAllText(file, "<PMC><keypad><keypad_layer layer_nr=\"1\"><key column=\"0\" row=\"3\">0x0009</key></keypad_layer></keypad></PMC>");
             answers.Enqueue(DialogResult.No);
             Assert.True(DeviceUI.Load_Configuration(file));
@@ -262,6 +271,9 @@ namespace Tests
             onDialog = dialog => opened = dialog is USB_PMC_Info && dialog.DialogResult == DialogResult.None && (dialog.DialogResult = DialogResult.OK) == DialogResult.OK;
             Click("tsb_Info");
             Assert.True(opened);
+            DeviceUI.ActiveDevice.Interface = USB_PMC.Connection_Interface.USB_CDC;   // no communication: no information
+            Assert.False(DeviceUI.Update_Version_Information());
+            DeviceUI.ActiveDevice.Interface = USB_PMC.Connection_Interface.USB_Feature;
 
             USB_PMC_Info_UI info = new USB_PMC_Info_UI(DeviceUI);
             Assert.Equal("Firmware: v01.00.02.03", FormsTests.Find<Label>(info, "l_Firmware").Text);

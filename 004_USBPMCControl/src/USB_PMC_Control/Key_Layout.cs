@@ -8,7 +8,7 @@ namespace Zenmelor.USB_PMC_Control
     {
         public static Image Get_Button_Image_Modifier(int id)
         {
-            Bitmap b = new Bitmap(1, 1);
+            Bitmap b;
 
             switch (id)
             {
@@ -36,7 +36,7 @@ namespace Zenmelor.USB_PMC_Control
 
         public static Image Get_Button_Image_Special(int id)
         {
-            Bitmap b = new Bitmap(1, 1);
+            Bitmap b;
 
             switch (id)
             {
@@ -67,7 +67,7 @@ namespace Zenmelor.USB_PMC_Control
 
         public static Image Get_Button_Image_System(int id)
         {
-            Bitmap b = new Bitmap(1, 1);
+            Bitmap b;
 
             switch (id)
             {
@@ -98,7 +98,7 @@ namespace Zenmelor.USB_PMC_Control
 
         public static Image Get_Button_Image_Multimedia(int id)
         {
-            Bitmap b = new Bitmap(1, 1);
+            Bitmap b;
 
             switch (id)
             {
@@ -154,7 +154,7 @@ namespace Zenmelor.USB_PMC_Control
 
         public static Image Get_Button_Image_Utility(int id)
         {
-            Bitmap b = new Bitmap(1, 1);
+            Bitmap b;
 
             switch (id)
             {
@@ -180,7 +180,7 @@ namespace Zenmelor.USB_PMC_Control
 
         public static Image Get_LEDButton_Image(KeyLED.KeyLED_Type _type)
         {
-            Bitmap b = new Bitmap(1, 1);
+            Bitmap b;
 
             if (_type == KeyLED.KeyLED_Type.KEYBOARD_LED_TYPE_NONE)
             {

@@ -181,6 +181,7 @@ namespace Zenmelor.USB_PMC_Control
                                     }
                                     catch { }
                                 }));
+                                break;
                             }
                         }
                     }

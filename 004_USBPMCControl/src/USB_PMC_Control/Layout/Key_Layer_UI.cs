@@ -314,6 +314,7 @@ namespace Zenmelor.USB_PMC_Control.UI
                                 else
                                 {
                                     key_Config.Type = Key.Key_Type.Empty;
+                                    ((Key_UI)c).Set_Key_Config(key_Config);
                                 }
                             }
                             else
@@ -405,6 +406,8 @@ namespace Zenmelor.USB_PMC_Control.UI
             {
                 components.Dispose();
             }
+            if (disposing && tt_Buttons != null)
+                tt_Buttons.Dispose();
             base.Dispose(disposing);
         }
 

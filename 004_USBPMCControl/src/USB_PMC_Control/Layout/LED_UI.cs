@@ -130,6 +130,11 @@ namespace Zenmelor.USB_PMC_Control.UI
 
         public void Update_ButtonLable()
         {
+            if (but_Set_LED.InvokeRequired)
+            {
+                but_Set_LED.Invoke(new MethodInvoker(delegate { Update_ButtonLable(); }));
+                return;
+            }
             if(!this.Enabled)
             {
                 this.BackColor = System.Drawing.Color.LightGray;

@@ -212,7 +212,7 @@ namespace Zenmelor.USB_PMC_Control.UI
                     case Key.Key_Type.SystemCtrlSequence:
                         but.Image = Key_Layout.Get_Button_Image_System((int)(PMC_SystemCtrl_Code)Enum.Parse(typeof(PMC_SystemCtrl_Code), m.Groups[1].Value));
                         break;
-                    default: break;
+                    default: but.Image = null; break;
                 }
                 but.ImageAlign = ContentAlignment.MiddleCenter;
                 but.TextImageRelation = TextImageRelation.ImageBeforeText;

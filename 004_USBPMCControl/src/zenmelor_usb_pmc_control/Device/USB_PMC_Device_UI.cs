@@ -344,6 +344,8 @@ namespace Zenmelor.USB_PMC_Control.UI
                 catch (Exception)
                 {
                     Log.NewLogEntry(new Message(Status.Error, string.Format("Error downloading key layer {0}...", layer), Error.Download_Failed));
+                    this.bKeepAliveInterrupt = true;
+                    this.bDetect_ActiveKeyInterrupt = true;
                     throw new Exception(string.Format("Error downloading key layer {0}...", layer));
                 }
                 finally
@@ -459,6 +461,7 @@ namespace Zenmelor.USB_PMC_Control.UI
                     {
                         throw new Exception("Error receiving device information...");
                     }
+                    success = true;
                 }
                 catch
                 {
@@ -466,7 +469,6 @@ namespace Zenmelor.USB_PMC_Control.UI
                 }
                 finally
                 {
-                    success = true;
                     Log.NewLogEntry(new Message(Status.Warning, string.Format("Device information:\r\n{0}\r\nS/N: {1}\r\nFirmware: {2}\r\n", this.ActiveDevice.SerialNumber, this.ActiveDevice.Hardware_SN, this.ActiveDevice.Firmware.ToString()), Error.None));
                 }
             };
@@ -513,6 +515,8 @@ namespace Zenmelor.USB_PMC_Control.UI
                         }
                         catch
                         {
+                            this.bKeepAliveInterrupt = true;
+                            this.bDetect_ActiveKeyInterrupt = true;
                             throw new Exception(string.Format("Error uploading key layer {0}...", layer));
                         }
                         finally
@@ -689,7 +693,7 @@ namespace Zenmelor.USB_PMC_Control.UI
 
                         Dictionary<int, KeyLED> keyLED_ = new Dictionary<int, KeyLED>();
 
-                        foreach (System.Xml.Linq.XElement keyLED_element in keyLayer_element.Elements("KEYLED"))
+                        foreach (System.Xml.Linq.XElement keyLED_element in (keyLayer_element ?? new System.Xml.Linq.XElement("KEYLAYERS")).Elements("KEYLED"))
                         {
                             try
                             {
