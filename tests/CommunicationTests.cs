@@ -31,9 +31,9 @@ namespace Tests
             return port;
         }
 
-        static DataEventArgs Next(BlockingCollection<DataEventArgs> received)
+        static T Next<T>(BlockingCollection<T> received)
         {
-            DataEventArgs e;
+            T e;
             Assert.True(received.TryTake(out e, 5000));
             return e;
         }
@@ -103,13 +103,6 @@ namespace Tests
             Assert.False(client.IsConnected);
         }
 
-        static string Take(BlockingCollection<string> received)
-        {
-            string data;
-            Assert.True(received.TryTake(out data, 5000));
-            return data;
-        }
-
         [Fact]
         public void TCPIP_hands_on_only_what_arrives_and_frames_on_the_whole_end_marker_in_byte_mode()
         {
@@ -126,7 +119,7 @@ namespace Tests
             {
                 Thread.Sleep(300);
                 socket.Send(Encoding.ASCII.GetBytes("abc"));
-                Assert.Equal("abc", Take(received));
+                Assert.Equal("abc", Next(received));
                 text.Disconnect(-1);
             }
 
@@ -139,11 +132,11 @@ namespace Tests
                 socket.Send(Encoding.ASCII.GetBytes("AB\r"));
                 Thread.Sleep(300);
                 socket.Send(Encoding.ASCII.GetBytes("\nCD\r\n"));
-                Assert.Equal("AB", Take(received));
-                Assert.Equal("CD", Take(received));
+                Assert.Equal("AB", Next(received));
+                Assert.Equal("CD", Next(received));
                 socket.Send(Encoding.ASCII.GetBytes("0123456789\r\n"));
-                Assert.Equal("01234567", Take(received));
-                Assert.Equal("89", Take(received));
+                Assert.Equal("01234567", Next(received));
+                Assert.Equal("89", Next(received));
                 bytes.Disconnect(-1);
             }
             peer.Stop();
@@ -311,10 +304,12 @@ namespace Tests
             Assert.True(pids.TryTake(out two, 5000));
             Assert.Equal(int.Parse(one) + 1, int.Parse(two));
 
-            module.StopXTPProtocol();
+            // stopped while linked, the controller stays stopped: after its keep alive time nobody listens
             controller.StopXTPProtocol();
-            Thread.Sleep(11000);   // longer than the controller waits for a keep alive: stopped, it stays stopped
+            Thread.Sleep(11000);
             Assert.Equal(0, restarts);
+            Assert.Throws<SocketException>(() => new TcpClient().Connect(IPAddress.Loopback, port));
+            module.StopXTPProtocol();
 
             // a controller that could not listen stops without having started to send
             TcpListener busy = new TcpListener(IPAddress.Loopback, 0);
