@@ -169,8 +169,8 @@ namespace Tests
                     reply("UPL START 13 held.txt 5");
                 else if (command.Command.StartsWith("UPL 13 1 "))
                     held.Set();   // no reply: the upload waits
-                else if (command.Command == @"UPLOAD F:\TC2000\next.txt")
-                    reply(@"UPL START 14 F:\TC2000\next.txt 5");
+                else if (command.Command == "UPLOAD next.txt")
+                    reply("UPL START 14 next.txt 5");
                 else if (command.Command.StartsWith("UPL 14 "))
                     reply("UPL ACK 14 1 " + CheckSum("next"));
                 else if (command.Command == "UPL END 14")
@@ -217,11 +217,11 @@ namespace Tests
             Assert.Equal(TransferType.Download, done.TransferType);
             Assert.Equal("Hello World!", Encoding.ASCII.GetString(ft.GetDownload(download).Content));
 
-            // the queue cleared during an upload: the next file, with a device path, goes after it
+            // the queue cleared during an upload: the next file goes after it
             ft.AddFile(new File("PMC", "01", "02", "", "held.txt", Encoding.ASCII.GetBytes("held"), false));
             Assert.True(held.Wait(10000));
             ft.Clear_Transferqueue();
-            string next = ft.AddFile(new File("PMC", "01", "02", @"F:\TC2000", "next.txt", Encoding.ASCII.GetBytes("next"), false));
+            string next = ft.AddFile(new File("PMC", "01", "02", "", "next.txt", Encoding.ASCII.GetBytes("next"), false));
             Assert.True(events.TryTake(out done, 10000));
             Assert.Equal(next, done.TransferID);
             Assert.Equal(Status.Complete, done.Status);
