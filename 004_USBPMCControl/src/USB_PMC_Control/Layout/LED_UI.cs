@@ -208,15 +208,6 @@ namespace Zenmelor.USB_PMC_Control.UI
                     tt_Info.ShowAlways = true;
                 }
 
-                if (but_Set_LED.InvokeRequired)
-                {
-                    but_Set_LED.Invoke(new MethodInvoker(delegate {
-                        tt_Info.SetToolTip(but_Set_LED, textInfo ?? "");
-                        but_Set_LED.Text = str.Replace("&", "&&");
-                        Set_Button_Image(but_Set_LED, this.LED);
-                    }));
-                    return;
-                }
                 tt_Info.SetToolTip(but_Set_LED, textInfo ?? "");
                 but_Set_LED.Text = str.Replace("&", "&&");
             }
