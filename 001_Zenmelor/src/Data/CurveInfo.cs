@@ -7,7 +7,7 @@ namespace Zenmelor.Data
 {
     internal class CurveInfo
     {
-        #region Proeprties
+        #region Properties
 
         public int ID
         {

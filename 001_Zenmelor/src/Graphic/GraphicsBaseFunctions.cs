@@ -222,7 +222,7 @@ namespace Zenmelor.Graphic
             int destHeight = (int)(sourceHeight * nPercent);
 
             Bitmap b = new Bitmap(destWidth, destHeight);
-            Graphics g = Graphics.FromImage((System.Drawing.Image)b);
+            Graphics g = Graphics.FromImage(b);
             g.CompositingQuality = System.Drawing.Drawing2D.CompositingQuality.HighQuality;
             g.InterpolationMode = System.Drawing.Drawing2D.InterpolationMode.HighQualityBicubic;
 
@@ -243,7 +243,7 @@ namespace Zenmelor.Graphic
         public System.Drawing.Image RotateImageByAngle(System.Drawing.Image oldImage, float angle)
         {
             Bitmap b = new Bitmap(oldImage.Width, oldImage.Height);
-            Graphics g = Graphics.FromImage((System.Drawing.Image)b);
+            Graphics g = Graphics.FromImage(b);
             g.TranslateTransform(oldImage.Width / 2f, oldImage.Height / 2f);
             g.RotateTransform(angle);
             g.TranslateTransform(-(float)oldImage.Width / 2, -(float)oldImage.Height / 2);

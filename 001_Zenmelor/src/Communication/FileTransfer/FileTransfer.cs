@@ -864,7 +864,7 @@ namespace Zenmelor.Communication.FileTransfer
                 TransmissionData[] response = new TransmissionData[0];
                 bool responseStarted = false;
 
-                long response_Timeout = (long)Convert.ToInt64(timeout_Receive);
+                long response_Timeout = Convert.ToInt64(timeout_Receive);
                 long endTimestamp = runtime + response_Timeout;
                 while (((runtime - endTimestamp) < 0) && result.Status_Message.Status == Status.Busy)
                 {
@@ -1139,7 +1139,7 @@ namespace Zenmelor.Communication.FileTransfer
 
                 TransmissionData[] data = new TransmissionData[0];
 
-                long response_Timeout = (long)Convert.ToInt64(timeout_Receive);
+                long response_Timeout = Convert.ToInt64(timeout_Receive);
                 long endTimestamp = runtime + response_Timeout;
                 while (((runtime - endTimestamp) < 0) && result.Status_Message.Status == Status.Busy)
                 {
@@ -1456,7 +1456,7 @@ namespace Zenmelor.Communication.FileTransfer
                 TransmissionData[] buffer_Response = new TransmissionData[0];
 
                 //Wait for response
-                long response_Timeout = (long)Convert.ToInt64(timeout_Receive);
+                long response_Timeout = Convert.ToInt64(timeout_Receive);
                 long endTimestamp = runtime + response_Timeout;
                 while (((runtime - endTimestamp) < 0) && result.Status == Status.Busy)
                 {
@@ -1486,7 +1486,7 @@ namespace Zenmelor.Communication.FileTransfer
                                         {
                                             //Init Upload
                                             upload = new Upload(file, Convert.ToInt32(match.Groups[1].Value), Convert.ToInt32(match.Groups[3].Value));
-                                            response_Timeout = (long)Convert.ToInt64(timeout_Send);
+                                            response_Timeout = Convert.ToInt64(timeout_Send);
 
                                             bool sending = true;
                                             while (sending)
@@ -1735,7 +1735,7 @@ namespace Zenmelor.Communication.FileTransfer
                 TransmissionData[] buffer_Response = new TransmissionData[0];
 
                 //Read data
-                long response_Timeout = (long)Convert.ToInt64(timeout_Receive);
+                long response_Timeout = Convert.ToInt64(timeout_Receive);
                 long endTimestamp = runtime + response_Timeout;
                 while (((runtime - endTimestamp) < 0) && result.Status == Status.Busy)
                 {

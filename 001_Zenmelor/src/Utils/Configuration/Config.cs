@@ -162,8 +162,7 @@ namespace Zenmelor.Utils.Configuration
 
         public Config Copy()
         {
-            Config cfg = new Config(this.Filename, this.Create_XML_File());
-            return cfg;
+            return new Config(this.Filename, this.Create_XML_File());
         }
 
         internal XDocument Create_XML_File()

@@ -108,7 +108,7 @@ namespace Zenmelor.Utils.Configuration
 
         public static object Convert_StringValue_ToObject(string type, string value)
         {
-            object output = (object)value;
+            object output = value;
             try
             {
                 switch (type)
