@@ -199,7 +199,7 @@ namespace Zenmelor.Devices
 
 				if (Init_Complete) {
 					try {
-						string port_scheme = (string)Settings.Element(Settings_RootID).Element("COM").Element("PORTSCHEME").Value;
+						string port_scheme = Settings.Element(Settings_RootID).Element("COM").Element("PORTSCHEME").Value;
 						Ports = Port_Scheme.Basic;
 					} catch {
 						Ports = Port_Scheme.Basic;
@@ -460,9 +460,7 @@ namespace Zenmelor.Devices
             /// <returns></returns>
             public static string Get_Config_Name(Config_Category category)
             {
-                string name = "";
-                name = category.GetDescription();
-                return name;
+                return category.GetDescription();
             }
             /// <summary>
             /// Get name of configuration category option
@@ -1294,7 +1292,7 @@ namespace Zenmelor.Devices
 				Message message = new Message(Status.Busy);
 				byte[] command = new byte[HIDdevice.Capabilities.FeatureReportByteLength];
 				command[1] = (byte)HID_Feature_Commands.HID_FEATURE_CMD_PROGRAM_KEYPAD_LAYER;
-				command[2] = (byte)layer;
+				command[2] = layer;
 				if (ReadFeatureData(command, out byte[] ret) && ret[1] == command[1]) {
 					message = new Message(Status.Complete, string.Format("Active key layer: {0}", layer));
 				} else {
@@ -1509,7 +1507,7 @@ namespace Zenmelor.Devices
                 }
 				int key_Max = (int)Configuration.Get_ConfigOption_Value(Get_Config_Name(Config_Category.Keypad), Get_Config_Name(Config_Option.Key_Max_Number), 0, (int)Active_Profile);
 
-				int value_Part = (int)((100 / key_Max) + 1);
+				int value_Part = (100 / key_Max) + 1;
 				for (int key = 0; key < key_Max; key++) {
 					ret_Keys.Add(Get_Key_Config(layer, (byte)key));
 					progress_Value += value_Part;
@@ -1538,7 +1536,7 @@ namespace Zenmelor.Devices
                 }
 				int key_Max = 12;
 
-				int value_Part = (int)((100 / key_Max) + 1);
+				int value_Part = (100 / key_Max) + 1;
 				for (int key = 0; key < key_Max; key++) {
 					ret_Keys.Add(Get_LED_Config((byte)key));
 					progress_Value += value_Part;
@@ -1677,7 +1675,7 @@ namespace Zenmelor.Devices
                 #endregion
                 int key_Max = (int)Configuration.Get_ConfigOption_Value(Get_Config_Name(Config_Category.Keypad), Get_Config_Name(Config_Option.Key_Max_Number), 0, (int)Active_Profile);
                 #region Progress bar
-                int value_Part = (int)((100 / key_Max) + 1);
+                int value_Part = (100 / key_Max) + 1;
                 #endregion
 
                 int key_Err = -1;
@@ -1748,7 +1746,7 @@ namespace Zenmelor.Devices
                 #endregion
                 int key_Max = 12;
 				#region Progress bar
-				int value_Part = (int)((100 / key_Max) + 1);
+				int value_Part = (100 / key_Max) + 1;
 				#endregion
 
 				int key_Err = 0;
@@ -1804,7 +1802,7 @@ namespace Zenmelor.Devices
 				byte[] command = new byte[HIDdevice.Capabilities.FeatureReportByteLength];
 				command[1] = (byte)HID_Feature_Commands.HID_FEATURE_CMD_SAVE;
 				command[2] = (byte)HID_Feature_Commands.HID_FEATURE_CMD_SAVELOADRESET_ARG_LAYER;
-				command[3] = (byte)layer;
+				command[3] = layer;
 				if (ReadFeatureData(command, out byte[] ret) && ret[1] == command[1]) {
 					ret_Msg = new Message(Status.Complete, string.Format("Save key layer {0} complete!", layer), Error.None);
 				} else {

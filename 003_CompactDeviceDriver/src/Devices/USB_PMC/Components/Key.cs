@@ -514,7 +514,7 @@ namespace Zenmelor.Devices.USB_PMC.Components
             switch ((UInt32)c)
             {
                 case 0:
-                    sc = new Scancode( (byte)0, (byte)0 );
+                    sc = new Scancode( 0, 0 );
                     break;
                 case 8:
                     sc = new Scancode( 0, (byte)USB_Scancode.USB_KEYCODE_BACKSPACE );
@@ -732,7 +732,7 @@ namespace Zenmelor.Devices.USB_PMC.Components
                     sc = new Scancode( 0, (byte)USB_Scancode.USB_KEYCODE_SEMICOLON );
                     break;
                 default:
-                    sc = new Scancode( (byte)0, (byte)0 );
+                    sc = new Scancode( 0, 0 );
                     found = false;
                     break;
             }
@@ -894,7 +894,7 @@ namespace Zenmelor.Devices.USB_PMC.Components
                     break;
 
                 default:
-                    scancode = new Scancode( (byte)0, (byte)0 );
+                    scancode = new Scancode( 0, 0 );
                     found = false;
                     break;
             }
@@ -1181,7 +1181,7 @@ namespace Zenmelor.Devices.USB_PMC.Components
             if (rGUI) keyboardState[(int)Forms.Keys.Menu] = 0xFF;
             if (lGUI) keyboardState[(int)Forms.Keys.Menu] = 0xFF;
 
-            Int32 retval = ToUnicode( (uint)keys, (uint)0, keyboardState, writeTo, 256, 0 );
+            Int32 retval = ToUnicode( (uint)keys, 0, keyboardState, writeTo, 256, 0 );
 
             String value = writeTo.ToString();
             if (retval == 0 || value == "" || (Char.IsControl( value[0] ) && !Convert_To_USB_Scancode( value[0], out Scancode none )))
@@ -1397,7 +1397,7 @@ namespace Zenmelor.Devices.USB_PMC.Components
                                     temp += string.Format( "{{{0}}}", code );
                         }
                         else
-                            temp += Utils.Utils.GetDescription( (Enum)scancodes[i].USB_Scancode );
+                            temp += Utils.Utils.GetDescription( scancodes[i].USB_Scancode );
                     }
                 }
                 catch (Exception)
