@@ -98,7 +98,7 @@ namespace Zenmelor.USB_PMC_Control.UI
             
             
 
-            if (keys.Count >= 192)
+            if (keys.Count >= MAX_NUMBER_KEYS)
             {
                 // Erstelle Touch-Tasten des Layers.
                 this.tlp_Keys = new TableLayoutPanel();
@@ -175,7 +175,7 @@ namespace Zenmelor.USB_PMC_Control.UI
                                     }
 
                                     // Fertigstellung.
-                                    uiKey.Update_ButtonLable();
+                                    uiKey.Update_ButtonLabel();
                                     tlp_Keys.Controls.Add(uiKey, j, i);
                                 }
                                 catch

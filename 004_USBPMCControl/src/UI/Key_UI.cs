@@ -39,7 +39,7 @@ namespace Zenmelor.USB_PMC_Control.UI
             this.key = key;
             Update_Backcolor();
             CreateControl();
-            Update_ButtonLable();
+            Update_ButtonLabel();
         }
         private void Key_UI_Load(object sender, System.EventArgs e)
         {
@@ -76,7 +76,7 @@ namespace Zenmelor.USB_PMC_Control.UI
         {
             key = config;
             Update_Backcolor();
-            Update_ButtonLable();
+            Update_ButtonLabel();
         }
         #endregion
 
@@ -88,12 +88,12 @@ namespace Zenmelor.USB_PMC_Control.UI
         public void Clear_Key()
         {
             key = new Key(new List<byte>(), new List<byte>(), new List<byte>(), false);
-            Update_ButtonLable();
+            Update_ButtonLabel();
             Update_Backcolor();
             KeyCleared?.Invoke(this, keyNb);
         }
 
-        public void Update_ButtonLable()
+        public void Update_ButtonLabel()
         {
             if (!Enabled)
             {

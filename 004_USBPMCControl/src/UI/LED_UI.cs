@@ -27,7 +27,7 @@ namespace Zenmelor.USB_PMC_Control.UI
 
             Update_Backcolor();
             this.CreateControl();
-            this.Update_ButtonLable();
+            this.Update_ButtonLabel();
         }
         #endregion
 
@@ -83,7 +83,7 @@ namespace Zenmelor.USB_PMC_Control.UI
         {
             led = config;
             Update_Backcolor();
-            Update_ButtonLable();
+            Update_ButtonLabel();
         }
         #endregion
         #region Event Listeners
@@ -110,7 +110,7 @@ namespace Zenmelor.USB_PMC_Control.UI
                 }
 
                 Update_Backcolor();
-                Update_ButtonLable();
+                Update_ButtonLabel();
                 
             }
         }
@@ -123,16 +123,16 @@ namespace Zenmelor.USB_PMC_Control.UI
 
         public void Clear_LED()
         {
-            Update_ButtonLable();
+            Update_ButtonLabel();
             Update_Backcolor();
             KeyLEDCleared?.Invoke(this, ID);
         }
 
-        public void Update_ButtonLable()
+        public void Update_ButtonLabel()
         {
             if (but_Set_LED.InvokeRequired)
             {
-                but_Set_LED.Invoke(new MethodInvoker(delegate { Update_ButtonLable(); }));
+                but_Set_LED.Invoke(new MethodInvoker(delegate { Update_ButtonLabel(); }));
                 return;
             }
             if(!this.Enabled)

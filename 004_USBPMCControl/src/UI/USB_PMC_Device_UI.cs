@@ -147,7 +147,7 @@ namespace Zenmelor.USB_PMC_Control.UI
                 {
                     LED_UI led_ui = new LED_UI(j, leds[i]);
 
-                    led_ui.Update_ButtonLable();
+                    led_ui.Update_ButtonLabel();
 
                     tlp_KeyLEDs.Controls.Add(led_ui, 0, i + 1);
                 }
@@ -159,7 +159,7 @@ namespace Zenmelor.USB_PMC_Control.UI
 
             but_KeyLEDs_Clear = new Button();
             but_KeyLEDs_Clear.Size = this.tlp_KeyLEDs.Controls[1].Size;
-            but_KeyLEDs_Clear.Image = Resources.Images.Button_Images.RecycleBin_24x as Image;
+            but_KeyLEDs_Clear.Image = Resources.Images.Button_Images.RecycleBin_24x;
             but_KeyLEDs_Clear.Text = "";
             but_KeyLEDs_Clear.Click += But_KeyLEDs_Clear_Click;
             but_KeyLEDs_Clear.Enabled = ProgramMode;
@@ -321,7 +321,7 @@ namespace Zenmelor.USB_PMC_Control.UI
                     this.bKeepAliveInterrupt = false;
                     this.bDetect_ActiveKeyInterrupt = false;
                     Log.NewLogEntry(new Message(Status.Warning, string.Format("Downloading key layer {0}...", layer), Error.None));
-                    this.Create_Key_Config_GUI((byte)layer, this.ActiveDevice.Get_Key_Layer_Configuration((byte)layer));
+                    this.Create_Key_Config_GUI(layer, this.ActiveDevice.Get_Key_Layer_Configuration(layer));
 
                     // LEDs ON/OFF
                     // -----------------
