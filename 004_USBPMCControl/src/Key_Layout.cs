@@ -12,14 +12,14 @@ namespace Zenmelor.USB_PMC_Control
 
             switch (id)
             {
-                case 0xE1:
-                case 0xE5:
+                case (int)PMC_Modifier_Code.USB_KEYCODE_LEFTSHIFT:
+                case (int)PMC_Modifier_Code.USB_KEYCODE_RIGHTSHIFT:
                 {
                     b = Button_Images.shift_Key_24x;
                     break;
                 }
-                case 0xE3:
-                case 0xE7:
+                case (int)PMC_Modifier_Code.USB_KEYCODE_LEFTGUI:
+                case (int)PMC_Modifier_Code.USB_KEYCODE_RIGHTGUI:
                 {
                     b = Button_Images.WindowsLogo_black_24xLG;
                     break;
@@ -40,17 +40,17 @@ namespace Zenmelor.USB_PMC_Control
 
             switch (id)
             {
-                case 0x2B:
+                case (int)PMC_Special_Code.USB_KEYCODE_TAB:
                 {
                     b = Button_Images.Tab_Key_24x;
                     break;
                 }
-                case 0x46:
+                case (int)PMC_Special_Code.USB_KEYCODE_PRINT:
                 {
                     b = Button_Images.Print_24x;
                     break;
                 }
-                case 0x48:
+                case (int)PMC_Special_Code.USB_KEYCODE_BREAK:
                 {
                     b = Button_Images.Break_24x;
                     break;
@@ -71,17 +71,17 @@ namespace Zenmelor.USB_PMC_Control
 
             switch (id)
             {
-                case 1:
+                case (int)PMC_SystemCtrl_Code.USB_KEYCODE_POWEROFF:
                 {
                     b = Button_Images.Shutdown_24x;
                     break;
                 }
-                case 2:
+                case (int)PMC_SystemCtrl_Code.USB_KEYCODE_STANDBY:
                 {
                     b = Button_Images.Standby_24x;
                     break;
                 }
-                case 4:
+                case (int)PMC_SystemCtrl_Code.USB_KEYCODE_WAKEHOST:
                 {
                     b = Button_Images.Wake_Up_24x;
                     break;
@@ -102,42 +102,42 @@ namespace Zenmelor.USB_PMC_Control
 
             switch (id)
             {
-                case 16:
+                case (int)PMC_Multimedia_Code.USB_KEYCODE_BRIGHTNESSINC:
                 {
                     b = Button_Images.Brightness_Increase_24x;
                     break;
                 }
-                case 17:
+                case (int)PMC_Multimedia_Code.USB_KEYCODE_BRIGHTNESSDEC:
                 {
                     b = Button_Images.Brightness_Decrease_24x;
                     break;
                 }
-                case 1:
+                case (int)PMC_Multimedia_Code.USB_KEYCODE_VOLUME_INC:
                 {
                     b = Button_Images.Volume_Increase_24x;
                     break;
                 }
-                case 2:
+                case (int)PMC_Multimedia_Code.USB_KEYCODE_VOLUME_DEC:
                 {
                     b = Button_Images.Volume_Decrease_24x;
                     break;
                 }
-                case 0:
+                case (int)PMC_Multimedia_Code.USB_KEYCODE_VOLUME_MUTE:
                 {
                     b = Button_Images.AudioMute_24x;
                     break;
                 }
-                case 7:
+                case (int)PMC_Multimedia_Code.USB_KEYCODE_MAIL:
                 {
                     b = Button_Images.Mail_24x;
                     break;
                 }
-                case 8:
+                case (int)PMC_Multimedia_Code.USB_KEYCODE_CALC:
                 {
                     b = Button_Images.Calculator_24x;
                     break;
                 }
-                case 10:
+                case (int)PMC_Multimedia_Code.USB_KEYCODE_HOME:
                 {
                     b = Button_Images.Home_24x;
                     break;
@@ -158,12 +158,12 @@ namespace Zenmelor.USB_PMC_Control
 
             switch (id)
             {
-                case 240:
-                case 241:
-                case 242:
-                case 244:
-                case 245:
-                case 246:
+                case (int)PMC_Utility_Code.USB_KEYCODE_UT0:
+                case (int)PMC_Utility_Code.USB_KEYCODE_UT1:
+                case (int)PMC_Utility_Code.USB_KEYCODE_UT2:
+                case (int)PMC_Utility_Code.USB_KEYCODE_UT4:
+                case (int)PMC_Utility_Code.USB_KEYCODE_UT5:
+                case (int)PMC_Utility_Code.USB_KEYCODE_UT6:
                 {
                     b = Button_Images.Shift_Layer_24x;
                     break;

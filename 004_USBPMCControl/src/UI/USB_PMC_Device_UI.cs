@@ -587,14 +587,14 @@ namespace Zenmelor.USB_PMC_Control.UI
                                         byte byte_1 = Convert.ToByte(key_value >> 8);
                                         if(byte_0>=0xF7 && byte_1==0)
                                         {
-                                            keyPresses.Add(254);
+                                            keyPresses.Add((byte)PMC_Buffer_Type.Utility);
                                             keyPresses.Add(byte_0);
-                                            keyReleases.Add(254);
+                                            keyReleases.Add((byte)PMC_Buffer_Type.Utility);
                                             keyReleases.Add(byte_0);
                                         }
                                         else if (byte_0 >= 0xF0 && byte_1 == 0)
                                         {
-                                            keyPresses.Add(254);
+                                            keyPresses.Add((byte)PMC_Buffer_Type.Utility);
                                             keyPresses.Add(byte_0);
                                         }
                                         else if (byte_0 >= 0xE0 && byte_0 <= 0xEF && byte_1 == 0)
